@@ -1,0 +1,8 @@
+namespace ZendeRia.Models.Interfaces
+{
+    public interface ISessionFilter
+    {
+        void GetCourseDetailsFilteredList();
+        void ApplyFilterToSession();
+    }
+}

@@ -1,0 +1,46 @@
+using Xamarin.Forms;
+using ZendeRia.ViewModels.Pages;
+using Xamarin.Forms.Xaml;
+using Plugin.InputKit.Shared.Controls;
+using Xamarin.CommunityToolkit.UI.Views;
+using ZendeRia.Resources;
+using ZendeRia.Custom_Controls;
+using Xamarin.CommunityToolkit.Extensions;
+
+namespace ZendeRia.Views.Pages
+{
+    public partial class CourseDetailsPage : ContentPage
+    {
+        public CourseDetailsPage()
+        {
+            InitializeComponent();
+        }
+
+        private DataTemplate NoSessionTemplate => new DataTemplate(() =>
+        {
+            var label = new Label
+            {
+                Text = AppResource.No_Session_Available
+            };
+            label.Style = FindStyle("DetailHeadingStyle");
+            label.HorizontalTextAlignment = TextAlignment.Center;
+            return label;
+        });
+
+        private Style FindStyle(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+            {
+                return value as Style;
+            }
+
+            var appResources = Application.Current?.Resources;
+            if (appResources != null && appResources.TryGetValue(key, out value))
+            {
+                return value as Style;
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using JsonProperty = Newtonsoft.Json.JsonPropertyAttribute;
+
+namespace ZendeRia.Models.Videos
+{
+    public class VideoFilterRequestDTO
+    {
+        [JsonProperty("videoIds")]
+        public string VideoIds { get; set; }
+
+        [JsonProperty("userType")]
+        public string UserType { get; set; }
+    }
+}

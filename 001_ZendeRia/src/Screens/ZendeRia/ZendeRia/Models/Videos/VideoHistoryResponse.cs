@@ -1,0 +1,8 @@
+using ZendeRia.Models.Base;
+
+namespace ZendeRia.Models.Videos
+{
+    public class VideoHistoryResponse : BaseResponse
+    {
+    }
+}

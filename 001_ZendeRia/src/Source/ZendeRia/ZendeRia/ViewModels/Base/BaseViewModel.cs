@@ -1,0 +1,13 @@
+using Prism.Mvvm;
+
+namespace ZendeRia.ViewModels.Base
+{
+    public class BaseViewModel : BindableBase
+    {
+        #region Constructor
+        public BaseViewModel()
+        {
+        }
+        #endregion
+    }
+}

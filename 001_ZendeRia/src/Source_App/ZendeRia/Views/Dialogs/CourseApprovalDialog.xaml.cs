@@ -1,0 +1,14 @@
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms.Xaml;
+
+namespace ZendeRia.Views.Dialogs
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CourseApprovalDialog : PopupPage
+    {
+        public CourseApprovalDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Prism.AppModel;
+
+using Prism.Services;
+
+using Xamarin.Forms;
+
+namespace ZendeRia.Views
+{
+    public class NavigationPageExtension : NavigationPage
+    {
+        public NavigationPageExtension(IDeviceService deviceService)
+        {
+            if(deviceService.RuntimePlatform == RuntimePlatform.iOS)
+            {
+                BarBackgroundColor = Color.FromHex("#0C1365");
+                BarTextColor = Color.FromHex("#0f186f");
+            }
+            else if(deviceService.RuntimePlatform == RuntimePlatform.Android)
+            {
+                BarBackgroundColor = Color.FromHex("#0C1365");
+                BarTextColor = Color.FromHex("#0f186f");
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+namespace ZendeRia.Views.Pages
+{
+    public partial class BottomNavigationPage : ContentPage
+    {
+        public BottomNavigationPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using Prism.Navigation;
+using Xamarin.Forms;
+using ZendeRia.ViewModels.Pages;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Forms.Xaml;
+
+namespace ZendeRia.Views.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CourseDetailsPage : ContentPage
+    {
+        public CourseDetailsPage()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasBackButton(this, false);
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+        public CourseDetailsPage(INavigationService navigationService) : this()
+        {
+
+        }
+        protected override void OnDisappearing()
+        {
+            coursedetails.HeightRequest = coursedetails.Height;
+            courseName.HeightRequest = courseName.Height;
+            base.OnDisappearing();
+        }
+
+        protected override void OnAppearing()
+        {
+            coursedetails.HeightRequest = -1;
+            courseName.HeightRequest = -1;
+            base.OnAppearing();
+        }
+    }
+}

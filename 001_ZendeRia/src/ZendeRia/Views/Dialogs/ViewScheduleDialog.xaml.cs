@@ -1,0 +1,30 @@
+using System;
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+
+namespace ZendeRia.Views.Dialogs
+{
+    public partial class ViewScheduleDialog : PopupPage
+    {
+        public ViewScheduleDialog()
+        {
+            InitializeComponent();
+        }
+
+        private void ImageButton_Clicked(object sender, EventArgs e)
+        {
+            if (calendarPopup.PrevLayoutUnitCommand.CanExecute(null))
+            {
+                calendarPopup.PrevLayoutUnitCommand.Execute(null);
+            }
+        }
+
+        private void ImageButton_Clicked_1(object sender, EventArgs e)
+        {
+            if (calendarPopup.NextLayoutUnitCommand.CanExecute(null))
+            {
+                calendarPopup.NextLayoutUnitCommand.Execute(null);
+            }
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using FFImageLoading.Forms;
+using ZendeRia.CustomControls;
+using ZendeRia.Helpers;
+using ZendeRia.Models.CourseDetails;
+using ZendeRia.Models.Events;
+using ZendeRia.Resources;
+using ZendeRia.ViewModels.Popups;
+using ZendeRia.Views.Popups;
+using Prism.Commands;
+using Prism.Navigation;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.CommunityToolkit.UI.Views;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Forms.Xaml;
+
+namespace ZendeRia.Views.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CourseDetailsPage : ContentPage
+    {
+        private DataTemplate CreateAttachmentItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var attachmentLayout = new StackLayout
+                {
+                    Orientation = StackOrientation.Horizontal,
+                    Padding = new Thickness(10, 5)
+                };
+
+                var attachmentTap = new TapGestureRecognizer();
+                attachmentTap.SetBinding(TapGestureRecognizer.CommandProperty,
+                    new Binding("BindingContext.AttachmentCommand", source: AttachmentsList));
+                attachmentTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                attachmentLayout.GestureRecognizers.Add(attachmentTap);
+
+                var attachmentIcon = new Image
+                {
+                    Source = "PDF",
+                    VerticalOptions = LayoutOptions.Center
+                };
+                attachmentLayout.Children.Add(attachmentIcon);
+
+                var attachmentName = new Label();
+                attachmentName.SetBinding(Label.TextProperty, nameof(AttachmentsModel.Name));
+                attachmentName.Style = (Style)FindResource("HyperLinkTitleStyle");
+                attachmentName.VerticalOptions = LayoutOptions.Center;
+                attachmentLayout.Children.Add(attachmentName);
+
+                return attachmentLayout;
+            });
+        }
+
+        private DataTemplate CreatePrerequisiteCoursesTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var prerequisitesLayout = new StackLayout();
+                prerequisitesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "CourseDetails.PrerequisiteCourses");
+                prerequisitesLayout.Margin = new Thickness(10, 3);
+                BindableLayout.SetItemTemplate(prerequisitesLayout, CreatePrerequisiteItemTemplate());
+                return prerequisitesLayout;
+            });
+        }
+
+        private DataTemplate CreatePrerequisiteItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var prerequisiteLayout = new StackLayout
+                {
+                    Orientation = StackOrientation.Horizontal,
+                    Margin = new Thickness(0)
+                };
+
+                var prerequisiteIcon = new Image
+                {
+                    Source = "Prerequisits.png",
+                    VerticalOptions = LayoutOptions.Center,
+                    WidthRequest = 15,
+                    HeightRequest = 15
+                };
+                prerequisiteLayout.Children.Add(prerequisiteIcon);
+
+                var prerequisiteName = new Label();
+                prerequisiteName.SetBinding(Label.TextProperty, nameof(SelectItem.Name));
+                prerequisiteName.TextColor = (Color)FindResource("BlackColor");
+                prerequisiteName.FontSize = 12;
+                prerequisiteName.VerticalTextAlignment = TextAlignment.Center;
+                prerequisiteName.VerticalOptions = LayoutOptions.Center;
+                prerequisiteLayout.Children.Add(prerequisiteName);
+
+                return prerequisiteLayout;
+            });
+        }
+
+        private object FindResource(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+            {
+                return value;
+            }
+
+            return Xamarin.Forms.Application.Current.Resources[key];
+        }
+    }
+
+}

@@ -1,0 +1,15 @@
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ZendeRia.Views.Dialogs
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PaymentInformationDialog : PopupPage
+    {
+        public PaymentInformationDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace ZendeRia.CustomRenderers
+{
+    public class CustomEntry : Entry
+    {
+        public CustomEntry()
+        {
+
+        }
+    }
+}

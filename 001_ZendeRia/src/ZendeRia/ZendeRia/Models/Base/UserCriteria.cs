@@ -1,0 +1,7 @@
+namespace ZendeRia.Models.Base
+{
+    public class UserCriteria
+    {
+        public string UserName { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using ZendeRia.Services.Interfaces;
+
+namespace ZendeRia.Services
+{
+    public class OperationResult<T> : IOperationResult<T>
+    {
+        public T Result { get; set; }
+        public bool Status { get; set; }
+        public string Message { get; set; }
+    }
+
+}
