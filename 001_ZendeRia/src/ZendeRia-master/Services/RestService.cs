@@ -27,17 +27,12 @@ using ZendeRia.Models.CourseDetails;
 using ZendeRia.Models.Payment;
 using ZendeRia.Models.OrderConfirmation;
 using ZendeRia.Models.Videos;
-using ZendeRia.Services.UserServices;
-using ZendeRia.Models.Filters;
 using Xamarin.Forms;
 using static Xamarin.Essentials.Permissions;
-using ZendeRia.Services.Interfaces.FeaturedCatalog;
 using System.Security.Policy;
 using Xamarin.Essentials;
 using Prism.Navigation.Xaml;
-using ZendeRia.Events;
 using ZendeRia.Models.Courses;
-using ZendeRia.Models.MyCourses.Help;
 using Microsoft.AppCenter.Analytics;
 using ZendeRia.Models.AppUpdate;
 
@@ -45,9 +40,9 @@ namespace ZendeRia.Services
 {
     public class RestService : IRestService
     {
-        private const string UserProfileUri = "https://profile-api.example/commonapi-prod/api/getUserProfile";
+        private static string UserProfileUri => Constants.ApiHost("https://profile-api.example/commonapi-prod/api/getUserProfile");
 
-        private const string LearningApiUri = "https://learning-api.example/v1/api/v1";
+        private static string LearningApiUri => Constants.ApiHost("https://learning-api.example/v1/api/v1");
 
         private HttpClient httpClient;
 

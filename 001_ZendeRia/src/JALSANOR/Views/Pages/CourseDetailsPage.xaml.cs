@@ -11,11 +11,6 @@ namespace ZendeRia.Views.Pages
 {
     public partial class CourseDetailsPage : ContentPage
     {
-        public CourseDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate NoSessionTemplate => new DataTemplate(() =>
         {
             var label = new Label

@@ -1,13 +1,8 @@
 namespace ZendeRia.Views.Pages {
     using Acr.UserDialogs;
-    using ZendeRia.Enums;
-    using ZendeRia.Helpers;
     using ZendeRia.Models;
-    using ZendeRia.Models.Confirmation;
-    using ZendeRia.Models.Module;
     using ZendeRia.Models.OrderConfirmation;
     using ZendeRia.Resources;
-    using ZendeRia.Services.JALSANOR;
     using Prism.Navigation;
     using Xamarin.Essentials;
     using Xamarin.Forms;

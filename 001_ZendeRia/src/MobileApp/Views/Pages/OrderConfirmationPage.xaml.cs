@@ -10,6 +10,9 @@ namespace ZendeRia.Views.Pages
     {
         private sealed class OrderDetailTemplate
         {
+            internal object[] parentValues;
+            internal object root;
+
             internal object LoadDataTemplate()
             {
                 var frame = new Frame();

@@ -7,18 +7,9 @@ namespace ZendeRia.Views.Pages
 {
     public partial class CartPage : ContentPage
     {
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out object value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
-        }
-
         private void LoadDataTemplate()
         {
-            CartListView.ItemTemplate = new DataTemplate(() =>
+            BindableLayout.SetItemTemplate(ShoppingCartStackLayout, new DataTemplate(() =>
             {
                 Border border = new Border
                 {
@@ -378,7 +369,7 @@ namespace ZendeRia.Views.Pages
                 };
 
                 return mainStack;
-            });
+            }));
         }
     }
 }

@@ -13,6 +13,13 @@ namespace ZendeRia.Views.Dialogs
 {
 	public partial class ViewScheduleDialog : Rg.Plugins.Popup.Pages.PopupPage
 	{
+		private Calendar calendarPopup;
+		private Frame calenderView;
+		private StackLayout instructorLayout;
+		private CustomIconButton calendarIcon;
+		private CustomIconButton tileIcon;
+		private CollectionView tileView;
+
 		private void InitializeComponent()
 		{
 			var intToMonthConverter = new IntToMonthConverter();
@@ -252,8 +259,8 @@ namespace ZendeRia.Views.Dialogs
 			calendarPopup.SelectedDayBackgroundColor = GetResource<Color>("SupernovaColor");
 			calendarPopup.DaysTitleLabelStyle = GetResource<Style>("CalendarDayTitleStyle");
 			calendarPopup.SetValue(Calendar.DayViewCornerRadiusProperty, 5f);
-			calendarPopup.SetValue(Calendar.HeaderSectionTemplateProperty, new DataTemplate(LoadHeaderSectionTemplate));
-			calendarPopup.SetValue(Calendar.EventTemplateProperty, new DataTemplate(LoadEventTemplate));
+			calendarPopup.SetValue(Calendar.HeaderSectionTemplateProperty, CreateMonthHeaderTemplate());
+			calendarPopup.SetValue(Calendar.EventTemplateProperty, CreateScheduleItemTemplate());
 			calendarGrid.Children.Add(calendarPopup);
 			calenderView.Content = calendarGrid;
 			scheduleLayout.Children.Add(calenderView);
@@ -262,7 +269,7 @@ namespace ZendeRia.Views.Dialogs
 			tileView.SetBinding(ItemsView.ItemsSourceProperty, "SessionScheduleList");
 			tileView.HeightRequest = 300;
 			tileView.SetBinding(VisualElement.IsVisibleProperty, "IsTileSelected");
-			tileView.ItemTemplate = new DataTemplate(LoadSessionTileTemplate);
+			tileView.ItemTemplate = new DataTemplate(new ScheduleItemTemplate().LoadDataTemplate);
 			scheduleLayout.Children.Add(tileView);
 			scheduleScrollView.Content = scheduleLayout;
 			contentLayout.Children.Add(scheduleScrollView);

@@ -13,6 +13,7 @@ namespace ZendeRia.ViewModels.Pages
     using ZendeRia.Resources;
     using ZendeRia.Services.Interfaces;
     using ZendeRia.Utilities;
+    using ZendeRia.Utilities.Extensions;
     using ZendeRia.ViewModels.Base;
     using Microsoft.AppCenter.Analytics;
     using Microsoft.AppCenter.Crashes;

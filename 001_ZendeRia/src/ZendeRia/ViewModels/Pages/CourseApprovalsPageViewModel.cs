@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using ZendeRia.Logger;
 using ZendeRia.Models.Base;
-using ZendeRia.Models.Catalog.Module;
 using ZendeRia.Models.Classes.MockData;
 using ZendeRia.Models.CourseApprovals;
 using ZendeRia.Models.Payment;
@@ -11,7 +10,7 @@ using ZendeRia.Services.Interfaces;
 using ZendeRia.Utilities;
 using ZendeRia.Utilities.Extensions;
 using ZendeRia.ViewModels.Base;
-using ZendeRia.Views.Popup;
+using ZendeRia.Views.Dialogs;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

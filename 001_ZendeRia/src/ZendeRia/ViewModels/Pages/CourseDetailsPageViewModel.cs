@@ -143,7 +143,7 @@ namespace ZendeRia.ViewModels.Pages
             {
                 if (sessionsModel == null)
                 {
-                    _ = await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
+                    await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
                     return;
                 }
 
@@ -168,7 +168,7 @@ namespace ZendeRia.ViewModels.Pages
                     if (!doesUserExists)
                     {
                         UserDialogs.Instance.HideLoading();
-                        _ = await UserDialogs.Instance.AlertAsync(AppResource.Contact_Admin_Message, AppResource.Warning, AppResource.Ok);
+                        await UserDialogs.Instance.AlertAsync(AppResource.Contact_Admin_Message, AppResource.Warning, AppResource.Ok);
                         return;
                     }
 
@@ -231,7 +231,7 @@ namespace ZendeRia.ViewModels.Pages
                 if (serviceResponse.Status)
                     await AddSessionToCart(sessionsModel);
                 else
-                    _ = await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
+                    await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
             }
             catch (Exception exception)
             {
@@ -285,7 +285,7 @@ namespace ZendeRia.ViewModels.Pages
                 if (!(string.IsNullOrEmpty(response.Result.ReturnMessage) || response.Result.IsSuccess))
                 {
                     UserDialogs.Instance.HideLoading();
-                    _ = await UserDialogs.Instance.AlertAsync(response.Result.ReturnMessage ?? AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
+                    await UserDialogs.Instance.AlertAsync(response.Result.ReturnMessage ?? AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
                 }
             }
             catch (Exception exception)
@@ -324,7 +324,7 @@ namespace ZendeRia.ViewModels.Pages
                 else
                 {
                     UserDialogs.Instance.HideLoading();
-                    _ = await UserDialogs.Instance.AlertAsync(checkSessionExistsResponse.Result.ReturnMessage, AppResource.Warning, AppResource.Ok);
+                    await UserDialogs.Instance.AlertAsync(checkSessionExistsResponse.Result.ReturnMessage, AppResource.Warning, AppResource.Ok);
                 }
             }
             catch (Exception exception)

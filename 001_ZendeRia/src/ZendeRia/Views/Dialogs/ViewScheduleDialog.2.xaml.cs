@@ -10,21 +10,6 @@ namespace ZendeRia.Views.Dialogs
     public partial class ViewScheduleDialog : PopupPage
     {
         string[] longMonths = { "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
-   
-        GenericDialog genericDialog;
-        public ViewScheduleDialog()
-        {
-            InitializeComponent();
-
-        }
-        private void ImageButton_Clicked(object sender, EventArgs e)
-        {
-            calendarPopup.RequestBackDayPicker();
-        }
-        private void ImageButton_Clicked_1(object sender, EventArgs e)
-        {
-            calendarPopup.RequestForwardDayPicker();
-        }
 
         private object FindResource(string key)
         {

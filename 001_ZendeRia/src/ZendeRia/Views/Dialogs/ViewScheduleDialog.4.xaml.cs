@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Dialogs
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewScheduleDialog : Rg.Plugins.Popup.Pages.PopupPage
     {
         private DataTemplate CreateScheduleItemTemplate()

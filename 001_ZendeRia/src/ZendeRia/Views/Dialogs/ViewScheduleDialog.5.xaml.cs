@@ -4,7 +4,6 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZendeRia.Models.CourseDetails;
-using ZendeRia.Models.MessageCourse;
 using Acr.UserDialogs;
 using Rg.Plugins.Popup.Pages;
 using System.Net.Http.Headers;

@@ -1,7 +1,6 @@
 using ZendeRia.Converters;
 using ZendeRia.Custom_Controls;
 using ZendeRia.Resources;
-using ZendeRia.Validations;
 using ZendeRia.ViewModels.Pages;
 using Xamarin.Forms;
 
@@ -9,6 +8,9 @@ namespace ZendeRia.Views.Pages
 {
     public partial class CartPage : ContentPage
     {
+        private StackLayout ShoppingCartStackLayout;
+        private Frame CheckFrame;
+
         public CartPage()
         {
             InitializeComponent();
@@ -107,7 +109,7 @@ namespace ZendeRia.Views.Pages
 
             ShoppingCartStackLayout = new StackLayout();
             ShoppingCartStackLayout.SetBinding(BindableLayout.ItemsSourceProperty, "CartItems");
-            BindableLayout.SetItemTemplate(ShoppingCartStackLayout, new DataTemplate(LoadCartItemTemplate));
+            LoadDataTemplate();
             cartStack.Children.Add(ShoppingCartStackLayout);
 
             var promoStack = new StackLayout

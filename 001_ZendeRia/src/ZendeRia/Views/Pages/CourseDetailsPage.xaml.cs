@@ -1,11 +1,7 @@
 using FFImageLoading.Forms;
 using ZendeRia.CustomControls;
-using ZendeRia.Helpers;
 using ZendeRia.Models.CourseDetails;
-using ZendeRia.Models.Events;
 using ZendeRia.Resources;
-using ZendeRia.ViewModels.Popups;
-using ZendeRia.Views.Popups;
 using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.CommunityToolkit.Extensions;
@@ -18,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CourseDetailsPage : ContentPage
     {
         private DataTemplate CreateAttachmentItemTemplate()

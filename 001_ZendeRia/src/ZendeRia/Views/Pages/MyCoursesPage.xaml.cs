@@ -7,13 +7,5 @@ namespace ZendeRia.Views.Pages
 	[XamlFilePath("Views/Pages/MyCoursesPage.xaml")]
 	public partial class MyCoursesPage : ContentView
 	{
-		public MyCoursesPage ()
-		{
-			InitializeComponent ();
-			Instructor.SetBinding(Entry.TextProperty, nameof(MyCourseModel.Instructor));
-            SessionLocation.SetBinding(IsEnabledProperty, nameof(MyCourseModel.CanShowSessionLocation));
-            SessionLocation.SetBinding(Entry.TextProperty, nameof(MyCourseModel.SessionLocation));
-            Instructor.SetBinding(IsEnabledProperty, ".");
-        }
 	}
 }

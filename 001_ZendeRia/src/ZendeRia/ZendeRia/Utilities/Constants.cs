@@ -127,9 +127,10 @@ namespace ZendeRia.Utilities
         public static readonly string AppId = "com.example.academy";//Bundle Id
 
         public static readonly string[] Scopes = { "User.Read" };
-        public static string GraphBaseUrl = "https://graph.microsoft.com/v1.0/me";
+        public static string ApiHost(string url) => Environment.GetEnvironmentVariable("ZENDERIA_API_HOST") is string h && h != "" ? h.TrimEnd('/') + url.Substring(url.IndexOf('/', url.IndexOf("//") + 2)) : url;
+        public static string GraphBaseUrl => ApiHost("https://graph.microsoft.com/v1.0/me");
         public static string GraphProfilePicUrl => $"{GraphBaseUrl}/photo/$value";
-        public static string MicrosoftBaseUrl => $"https://login.microsoftonline.com/{TenantId}";
+        public static string MicrosoftBaseUrl => ApiHost($"https://login.microsoftonline.com/{TenantId}");
         #endregion
 
         #region Cache

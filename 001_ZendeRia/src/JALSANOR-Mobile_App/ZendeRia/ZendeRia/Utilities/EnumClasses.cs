@@ -102,6 +102,8 @@ namespace ZendeRia.Utilities
 
     public enum SessionCompletionStatus
     {
+        [Description("Not Enrolled")]
+        NotEnrolled = 0,
         [Description("Enrolled")]
         Enrolled = 1,
         [Description("In progress")]
@@ -218,5 +220,23 @@ namespace ZendeRia.Utilities
         Top = 2,
         [Description("Bottom")]
         Bottom = 3,
+    }
+
+    public enum QueryStringKeys
+    {
+        TotalAmount,
+        DigitalSession,
+        AfterLogin
+    }
+
+    public enum NavigationKeys
+    {
+        BottomNavigationPage
+    }
+
+    public static class CalendarActionType
+    {
+        public const string StartDate = "StartDate";
+        public const string EndDate = "EndDate";
     }
 }

@@ -10,6 +10,9 @@ namespace ZendeRia.Views.Pages
 {
     public partial class MyCoursesPage : ContentView
     {
+        private CustomEntry SearchBox;
+        private CollectionView My_Courses_Collection;
+
         private void InitializeComponent()
         {
             var inverseBoolConverter = new InverseBoolConverter();

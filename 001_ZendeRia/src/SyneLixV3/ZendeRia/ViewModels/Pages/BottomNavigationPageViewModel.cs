@@ -5,7 +5,6 @@ using ZendeRia.Models.Base;
 using ZendeRia.Models.Classes.MockData;
 using ZendeRia.Models.Courses;
 using ZendeRia.Models.MyCourses;
-using ZendeRia.Models.PersistModels;
 using ZendeRia.Models.Videos;
 using ZendeRia.Resources;
 using ZendeRia.Services;

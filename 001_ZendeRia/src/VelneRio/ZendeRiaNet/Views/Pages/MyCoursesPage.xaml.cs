@@ -11,8 +11,11 @@ namespace ZendeRia.Views.Pages
 {
     public partial class MyCoursesPage : ContentView
     {
-        private sealed partial class s
+        private sealed partial class CourseItemTemplateLoader
         {
+            internal object[] parentValues;
+            internal object root;
+
             internal object LoadDataTemplate()
             {
                 var rootLayout = new StackLayout();
@@ -461,12 +464,7 @@ namespace ZendeRia.Views.Pages
                 templateParents[1] = courseExpander;
                 templateParents[2] = outerFrame;
                 templateParents[3] = rootLayout;
-                var contentLoader = new u
-                {
-                    parentValues = templateParents,
-                    root = root
-                };
-                ((Xamarin.Forms.Internals.IDataTemplate)contentTemplate).LoadTemplate = contentLoader.LoadDataTemplate;
+                ((Xamarin.Forms.Internals.IDataTemplate)contentTemplate).LoadTemplate = ((MyCoursesPage)root).CreateCourseDetailsView;
                 courseExpander.ContentTemplate = contentTemplate;
 
                 outerFrame.Content = courseExpander;

@@ -6,7 +6,6 @@ using ZendeRia.ViewModels.Base;
 using Prism.Services;
 using Prism.Navigation;
 using Xamarin.Essentials;
-using ZendeRia.Constants;
 
 namespace ZendeRia.ViewModels.Pages
 {

@@ -8,7 +8,6 @@ using Prism.Navigation;
 using ZendeRia.Resources;
 using ZendeRia.Services.Interfaces;
 using ZendeRia.Utilities;
-using ZendeRia.Constants;
 using Prism.Services;
 using Acr.UserDialogs;
 using ZendeRia.Logger;

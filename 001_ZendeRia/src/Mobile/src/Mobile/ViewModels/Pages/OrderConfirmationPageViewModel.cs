@@ -5,7 +5,6 @@ using Prism.Services;
 using System;
 using System.Reflection;
 using System.Threading.Tasks;
-using ZendeRia.Models.Carts;
 using ZendeRia.Models.OrderConfirmation;
 using ZendeRia.Resources;
 using ZendeRia.Services.Interfaces;

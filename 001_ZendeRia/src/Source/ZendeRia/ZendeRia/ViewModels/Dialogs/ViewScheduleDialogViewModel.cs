@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using ZendeRia.Helpers;
 using ZendeRia.Logger;
 using ZendeRia.Models.CourseApprovals;
 using ZendeRia.Models.CourseDetails;

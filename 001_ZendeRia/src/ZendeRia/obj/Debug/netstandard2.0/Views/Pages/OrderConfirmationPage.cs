@@ -9,23 +9,6 @@ namespace ZendeRia.Views.Pages
     {
         private void InitializeComponent()
         {
-            if (Xamarin.Forms.Internals.ResourceLoader.IsEnabled) {
-                Xamarin.Forms.Internals.ResourceLoader.ResourceLoadingQuery cqi = new Xamarin.Forms.Internals.ResourceLoader.ResourceLoadingQuery();
-                cqi.AssemblyName = System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(OrderConfirmationPage)).Assembly.GetName();
-                cqi.ResourcePath = "Views/Pages/OrderConfirmationPage.xaml";
-                cqi.Instance = this;
-                if (Xamarin.Forms.Internals.ResourceLoader.CanProvideContentFor(cqi)) {
-                    __InitComponentRuntime();
-                    return;
-                }
-            }
-            if ((Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider != null)) {
-                if ((Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider(this.GetType()) != null)) {
-                    __InitComponentRuntime();
-                    return;
-                }
-            }
-
             InverseBoolConverter inverse_bool_converter = new InverseBoolConverter();
             ResourceDictionary page_resources = new ResourceDictionary();
             page_resources.Add("inverseboolconverter", inverse_bool_converter);
@@ -133,7 +116,7 @@ namespace ZendeRia.Views.Pages
             orderDetailListView_stack_layout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("OrderItems.OrderDetails"));
             orderDetailListView_stack_layout.Orientation = StackOrientation.Vertical;
             DataTemplate order_detail_template = new DataTemplate();
-            v order_detail_template_loader = new v();
+            OrderDetailTemplate order_detail_template_loader = new OrderDetailTemplate();
             order_detail_template_loader.parentValues = new object[] {
                         order_detail_template,
                         orderDetailListView_stack_layout,
