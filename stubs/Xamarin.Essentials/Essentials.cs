@@ -14,7 +14,14 @@ namespace Xamarin.Essentials
 
         public static IReadOnlyList<string> OpenedUris => opened;
 
-        public static void Init() => MainContext = SynchronizationContext.Current;
+        public static void Init()
+        {
+            MainContext = SynchronizationContext.Current;
+            lock (opened) opened.Clear();
+            Preferences.values.Clear();
+            SecureStorage.values.Clear();
+            Connectivity.NetworkAccess = NetworkAccess.Internet;
+        }
 
         internal static Task Open(string uri)
         {
@@ -93,14 +100,14 @@ namespace Xamarin.Essentials
 
     public static class Preferences
     {
-        static readonly ConcurrentDictionary<string, string> values = new ConcurrentDictionary<string, string>();
+        internal static readonly ConcurrentDictionary<string, string> values = new ConcurrentDictionary<string, string>();
 
         public static void Set(string key, string value) => values[key] = value;
     }
 
     public static class SecureStorage
     {
-        static readonly ConcurrentDictionary<string, string> values = new ConcurrentDictionary<string, string>();
+        internal static readonly ConcurrentDictionary<string, string> values = new ConcurrentDictionary<string, string>();
 
         public static Task<string> GetAsync(string key) => Task.FromResult(values.TryGetValue(key, out var v) ? v : null);
 

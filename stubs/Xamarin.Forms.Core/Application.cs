@@ -96,6 +96,7 @@ namespace Xamarin.Forms
         public static void Init()
         {
             Device.MainContext = SynchronizationContext.Current;
+            OpenAlerts.items.Clear();
             IsInitialized = true;
         }
     }

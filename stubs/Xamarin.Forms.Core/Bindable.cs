@@ -167,8 +167,8 @@ namespace Xamarin.Forms
             OnPropertyChanging(property.PropertyName);
             slot.Value = value;
             slot.IsSet = true;
-            Changed(property, old, value);
             if (!fromBinding) slot.Binding?.TargetChanged();
+            Changed(property, old, value);
         }
 
         void Changed(BindableProperty property, object old, object value)

@@ -100,13 +100,14 @@ namespace Xamarin.Forms
 
     public interface IItemsLayout { }
 
-    public class GridItemsLayout : IItemsLayout
+    public class GridItemsLayout : BindableObject, IItemsLayout
     {
+        public static readonly BindableProperty SpanProperty = BindableProperty.Create(nameof(Span), typeof(int), typeof(GridItemsLayout), 1);
         public GridItemsLayout() { }
         public GridItemsLayout(ItemsLayoutOrientation orientation) { Orientation = orientation; }
         public GridItemsLayout(int span, ItemsLayoutOrientation orientation) : this(orientation) { Span = span; }
         public ItemsLayoutOrientation Orientation { get; set; }
-        public int Span { get; set; } = 1;
+        public int Span { get => (int)GetValue(SpanProperty); set => SetValue(SpanProperty, value); }
         public double VerticalItemSpacing { get; set; }
         public double HorizontalItemSpacing { get; set; }
     }

@@ -16,9 +16,9 @@ namespace ZendeRia.Tests
 
         public string Url => server.Urls.First();
 
-        public Phone Phone(string account = Learner)
+        public Phone Phone(string account = Learner, string url = null)
         {
-            Environment.SetEnvironmentVariable("ZENDERIA_API_HOST", Url);
+            Environment.SetEnvironmentVariable("ZENDERIA_API_HOST", url ?? Url);
             Environment.SetEnvironmentVariable("ZENDERIA_ACCOUNT", account);
             return new Phone().Start();
         }

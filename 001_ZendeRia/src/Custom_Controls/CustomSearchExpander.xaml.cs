@@ -46,7 +46,7 @@ namespace ZendeRia.Custom_Controls
 
         public static readonly BindableProperty SearchTextProperty =
             BindableProperty.Create(propertyName: "SearchText", returnType: typeof(string),
-            declaringType: typeof(CustomSearchExpander), defaultValue: string.Empty, defaultBindingMode: BindingMode.OneWay);
+            declaringType: typeof(CustomSearchExpander), defaultValue: string.Empty, defaultBindingMode: BindingMode.TwoWay);
 
 
         public string SearchText

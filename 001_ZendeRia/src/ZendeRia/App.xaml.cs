@@ -49,6 +49,7 @@ namespace ZendeRia
             containerRegistry.RegisterForNavigation<OrderConfirmationPage, OrderConfirmationPageViewModel>();
             containerRegistry.RegisterForNavigation<CourseApprovalsPage, CourseApprovalsPageViewModel>();
             containerRegistry.RegisterForNavigation<NavigationProfilePage, NavigationProfilePageViewModel>();
+            containerRegistry.RegisterForNavigation<VideosPage, VideosPageViewModel>();
 
             containerRegistry.RegisterForNavigation<AppUpdatePopup, AppUpdatePopupViewModel>();
             containerRegistry.RegisterForNavigation<CalendarDialog, CalendarDialogViewModel>();

@@ -123,7 +123,7 @@ namespace ZendeRia.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to App Version.
+        ///   Looks up a localized string similar to App Version {0}.{1}.
         /// </summary>
         internal static string App_Version {
             get {

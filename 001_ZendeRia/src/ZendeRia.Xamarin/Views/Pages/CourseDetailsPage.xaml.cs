@@ -13,6 +13,10 @@ namespace ZendeRia.Views.Pages
         public CourseDetailsPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(SessionListLayout, new DataTemplate(CreateSessionDetailsView));
+            BindableLayout.SetEmptyViewTemplate(SessionListLayout, NoSessionTemplate);
+            AttachmentsList.ItemTemplate = CreateAttachmentItemTemplate();
+            PrerequisitesExpander.ContentTemplate = CreatePrerequisiteCoursesTemplate();
             NavigationPage.SetHasBackButton(this, false);
             NavigationPage.SetHasNavigationBar(this, false);
         }

@@ -274,6 +274,20 @@ namespace ZendeRia.Views.Dialogs
 			scheduleScrollView.Content = scheduleLayout;
 			contentLayout.Children.Add(scheduleScrollView);
 
+			var joinMeetingButton = new Button
+			{
+				Text = AppResource.Join_Meeting,
+				Style = GetResource<Style>("ApproveRejectButtonStyle")
+			};
+			joinMeetingButton.SetBinding(Button.CommandProperty, "JoinMeetingCommand");
+			joinMeetingButton.Triggers.Add(new DataTrigger(typeof(Button))
+			{
+				Binding = new Binding("MeetingUrl"),
+				Value = null,
+				Setters = { new Setter { Property = VisualElement.IsVisibleProperty, Value = false } }
+			});
+			contentLayout.Children.Add(joinMeetingButton);
+
 			// Close button
 			var closeFrame = new Frame
 			{

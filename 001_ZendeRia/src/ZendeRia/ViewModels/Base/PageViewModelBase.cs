@@ -219,6 +219,7 @@ namespace ZendeRia.ViewModels.Base
         {
             try
             {
+                IsSeatsAvailable = true;
                 UserDialogs.Instance.ShowLoading(AppResource.Loading);
                 IOperationResult<SessionsWithSeatsInfoResponseModel> response = await restService.ValidateSessionSeats();
 

@@ -84,6 +84,19 @@ namespace ZendeRia.Views.Pages
 
 			grid.Children.Add(scheduleLayout);
 
+			var enrollButton = new Button
+			{
+				Text = AppResource.Enroll,
+				HorizontalOptions = LayoutOptions.End,
+				Style = (Style)FindStaticResource("ApproveRejectButtonStyle")
+			};
+			Grid.SetRow(enrollButton, 3);
+			enrollButton.SetBinding(IsVisibleProperty, "CanEnroll");
+			enrollButton.SetBinding(IsEnabledProperty, "IsSessionEnabled");
+			enrollButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.SessionButtonClickedCommand", source: SessionListLayout));
+			enrollButton.SetBinding(Button.CommandParameterProperty, ".");
+			grid.Children.Add(enrollButton);
+
 			expanderFrame.Content = grid;
 			return expanderFrame;
 		}

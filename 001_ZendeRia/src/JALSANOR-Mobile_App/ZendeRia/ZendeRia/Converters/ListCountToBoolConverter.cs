@@ -11,7 +11,7 @@ namespace ZendeRia.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             ObservableCollection<Filter> collection = (value as ObservableCollection<Filter>);
-            return collection.Count != 0;
+            return collection?.Count > 0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

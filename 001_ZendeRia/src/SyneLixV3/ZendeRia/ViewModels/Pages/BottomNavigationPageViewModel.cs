@@ -39,7 +39,7 @@ namespace ZendeRia.ViewModels.Pages
         private ObservableCollection<CourseCategory> courseCategories;
         private ObservableCollection<Course> catalogCourses;
         private RegisteredCoursesModel registeredCourses;
-        private ObservableCollection<MyCourseModel> myCoursesList;
+        private ObservableCollection<MyCourseModel> myCoursesList = new ObservableCollection<MyCourseModel>();
         private ObservableCollection<Course> recommendedCourses;
         private ObservableCollection<VideoResponseModel> recommendedVideos = new ObservableCollection<VideoResponseModel>();
         private bool isCatlogFilterApplied;

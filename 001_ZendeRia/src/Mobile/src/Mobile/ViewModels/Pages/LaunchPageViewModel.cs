@@ -45,6 +45,7 @@ namespace ZendeRia.ViewModels.Pages
                     PageDialog.Instance.ShowLoading(AppResource.Logging_In);
                     if (await graphService.SaveUserInfoInAppConfig())
                     {
+                        AppConfig.UserProfile = null;
                         await restService.GetUser();
                         await CheckIsCourseApprovalConfigured();
                         await NavigateTopage();

@@ -85,6 +85,18 @@ namespace ZendeRia.Views.Pages
             scheduleLayout.Children.Add(scheduleLabel);
             detailsLayout.Children.Add(scheduleLayout);
 
+            var meetingUrlLabel = new Label
+            {
+                Text = AppResource.View_Meeting_Url,
+                Style = (Style)GetStaticResource("HyperLinkTitleStyle")
+            };
+            meetingUrlLabel.SetBinding(IsVisibleProperty, nameof(MyCourseModel.CanShowMeetingUrl));
+            var meetingUrlTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+            meetingUrlTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ViewMeetingURLCommand", source: My_Courses_Collection));
+            meetingUrlTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            meetingUrlLabel.GestureRecognizers.Add(meetingUrlTap);
+            detailsLayout.Children.Add(meetingUrlLabel);
+
             expanderFrame.Content = detailsLayout;
             return expanderFrame;
         }

@@ -22,7 +22,8 @@ namespace ZendeRia.ViewModels.Dialogs
     public class ViewScheduleDialogViewModel : PageViewModelBase
     {
         #region ObservableProperty
-        string MeetingUrl;
+        string meetingUrl;
+        public string MeetingUrl { get => meetingUrl; set => SetProperty(ref meetingUrl, value); }
 		private string courseName;
         /// <summary>
         /// Gets or sets the Course Name
