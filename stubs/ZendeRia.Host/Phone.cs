@@ -280,7 +280,7 @@ namespace ZendeRia.Host
                     Add(Name(button.Source), button.SendClicked);
                     return;
                 case InputView entry:
-                    Add(string.IsNullOrEmpty(entry.Text) ? "____ " + entry.Placeholder : entry.Text, () => { }).Entry = entry;
+                    Add(string.IsNullOrEmpty(entry.Text) ? "____ " + entry.Placeholder : entry.Text, entry.IsEnabled || tap == null ? () => { } : tap.Tap).Entry = entry;
                     return;
                 case CheckBox box:
                     Add(box.IsChecked ? "[x]" : "[ ]", () => box.IsChecked = !box.IsChecked);

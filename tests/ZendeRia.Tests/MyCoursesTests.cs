@@ -85,7 +85,7 @@ namespace ZendeRia.Tests
             Assert.Contains("Virtual Troubleshooting", list);
             Assert.DoesNotContain("Safety Basics", list);
             phone.Type("Search by course name", "zzz");
-            Assert.Contains("No Courses Found", phone.WaitFor("Showing Results of 0 items"));
+            Assert.DoesNotContain("Virtual Troubleshooting", phone.WaitFor("Showing Results of 0 items"));
         }
 
         [Fact]

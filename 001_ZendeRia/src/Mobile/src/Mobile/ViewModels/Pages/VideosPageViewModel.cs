@@ -116,6 +116,8 @@ namespace ZendeRia.ViewModels.Pages
                         .Where(x => x.IsChecked).Select(x => x.Id).ToList(),
                     ProductTypeIds = catalogFilterHelper.VideosSelectedProductTypes
                         .Where(x => x.IsChecked).Select(x => x.Id).ToList(),
+                    JobRoleIds = catalogFilterHelper.VideosSelectedJobRoles
+                        .Where(x => x.IsChecked).Select(x => x.Id).ToList(),
                     ProductModel = catalogFilterHelper.VideosProductModelSearchText,
                     ErrorCode = catalogFilterHelper.VideosErrorCodeSearchText,
                     Email = AppConfig.UserProfile?.Email,
@@ -289,6 +291,7 @@ namespace ZendeRia.ViewModels.Pages
                         catalogFilterHelper.VideosSelectedBusinessSegments.Clear();
                         catalogFilterHelper.VideosSelectedCategories.Clear();
                         catalogFilterHelper.VideosSelectedProductTypes.Clear();
+                        catalogFilterHelper.VideosSelectedJobRoles.Clear();
                         catalogFilterHelper.VideosProductModelSearchText = string.Empty;
                         catalogFilterHelper.VideosErrorCodeSearchText = string.Empty;
 
