@@ -1,7 +1,5 @@
 // Tests: course approvals (lists, status filter, approvers, approve and reject); fresh servers where requests change.
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
@@ -18,14 +16,7 @@ namespace ZendeRia.Tests
 
         Phone OpenApprovals(string account, string url = null)
         {
-            var phone = app.Phone(account, url);
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Login");
-            phone.Tap("Login");
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Recommended Courses");
+            var phone = app.SignIn(account, url);
             phone.Tap("More");
             phone.Tap("Course Approvals");
             phone.WaitFor("Your Requests");
@@ -69,11 +60,7 @@ namespace ZendeRia.Tests
         public async Task RejectingAPaidRequestInTheCartEmptiesItAndTellsTheRequester()
         {
             await using var server = await LearningApi.Server.StartAsync(0);
-            using (var http = new HttpClient())
-            {
-                var body = new StringContent($"{{\"email\":\"{Requester}\",\"sessionId\":1042}}", Encoding.UTF8, "application/json");
-                Assert.Contains("\"isSuccess\":true", await (await http.PostAsync(server.Urls.First() + "/v1/api/v1/Course/SaveApprovalRequest", body)).Content.ReadAsStringAsync());
-            }
+            AppFixture.Post(server, "Course/SaveApprovalRequest", $"{{\"email\":\"{Requester}\",\"sessionId\":1042}}");
             using (var approver = OpenApprovals(AppFixture.Learner, server.Urls.First()))
             {
                 approver.Tap("Your Approval Requests 3");

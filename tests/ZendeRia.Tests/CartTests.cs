@@ -1,7 +1,5 @@
 // Tests: the cart and checkout jobs (each on a fresh server, since they change the cart and orders).
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using Microsoft.AspNetCore.Builder;
 using Xunit;
 using ZendeRia.Host;
@@ -17,26 +15,14 @@ namespace ZendeRia.Tests
         static WebApplication ServerWithCart(params int[] sessions)
         {
             var server = LearningApi.Server.StartAsync(0).GetAwaiter().GetResult();
-            using var http = new HttpClient();
             foreach (var s in sessions)
-            {
-                var body = new StringContent($"{{\"addedBy\":\"{AppFixture.Learner}\",\"sessionId\":{s}}}", Encoding.UTF8, "application/json");
-                var answer = http.PostAsync(server.Urls.First() + "/v1/api/v1/ShoppingCart/Add", body).Result.Content.ReadAsStringAsync().Result;
-                Assert.Contains("\"isSuccess\":true", answer);
-            }
+                AppFixture.Post(server, "ShoppingCart/Add", $"{{\"addedBy\":\"{AppFixture.Learner}\",\"sessionId\":{s}}}");
             return server;
         }
 
         Phone OpenCart(WebApplication server)
         {
-            var phone = app.Phone(url: server.Urls.First());
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Login");
-            phone.Tap("Login");
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Recommended Courses");
+            var phone = app.SignIn(url: server.Urls.First());
             phone.Tap("(ContinueShopping)");
             return phone;
         }

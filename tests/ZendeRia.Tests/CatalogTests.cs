@@ -12,14 +12,7 @@ namespace ZendeRia.Tests
 
         Phone OpenCatalog()
         {
-            var phone = app.Phone();
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("] Login");
-            phone.Tap("Login");
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Recommended Courses");
+            var phone = app.SignIn();
             phone.Tap("Catalog");
             phone.WaitFor("Course Catalog");
             return phone;

@@ -13,14 +13,7 @@ namespace ZendeRia.Tests
 
         internal static Phone OpenCourse(AppFixture app, string course, string account = AppFixture.Learner, string url = null)
         {
-            var phone = app.Phone(account, url);
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Login");
-            phone.Tap("Login");
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Catalog");
+            var phone = app.SignIn(account, url);
             phone.Tap("Catalog");
             phone.WaitFor("Course Catalog");
             phone.Tap(course);

@@ -1,8 +1,5 @@
 // Tests: the Home tab of the tabs page.
 using System.Linq;
-using System.Net.Http;
-using System.Text;
-using Microsoft.AspNetCore.Builder;
 using Xunit;
 using ZendeRia.Host;
 
@@ -14,29 +11,16 @@ namespace ZendeRia.Tests
         readonly AppFixture app;
         public HomeTests(AppFixture app) => this.app = app;
 
-        static void Post(WebApplication server, string path, string json)
-        {
-            using var http = new HttpClient();
-            var answer = http.PostAsync(server.Urls.First() + "/v1/api/v1/" + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            Assert.Contains("true", answer.Content.ReadAsStringAsync().Result);
-        }
-
         [Fact]
         public void HomeShowsCountsRecommendedCoursesVideosAndCartCount()
         {
             using var server = LearningApi.Server.StartAsync(0).GetAwaiter().GetResult();
             foreach (var session in new[] { 1081, 1021, 1042 })
-                Post(server, "ShoppingCart/Add", $"{{\"addedBy\":\"{AppFixture.Learner}\",\"sessionId\":{session}}}");
-            Post(server, "Payment/CreateOrder/ChargeAccount", $"{{\"userEmail\":\"{AppFixture.Learner}\"}}");
-            Post(server, "ShoppingCart/Add", $"{{\"addedBy\":\"{AppFixture.Learner}\",\"sessionId\":1061}}");
+                AppFixture.Post(server, "ShoppingCart/Add", $"{{\"addedBy\":\"{AppFixture.Learner}\",\"sessionId\":{session}}}");
+            AppFixture.Post(server, "Payment/CreateOrder/ChargeAccount", $"{{\"userEmail\":\"{AppFixture.Learner}\"}}");
+            AppFixture.Post(server, "ShoppingCart/Add", $"{{\"addedBy\":\"{AppFixture.Learner}\",\"sessionId\":1061}}");
 
-            using var phone = app.Phone(url: server.Urls.First());
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Login");
-            phone.Tap("Login");
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
+            using var phone = app.SignIn(url: server.Urls.First());
             var home = phone.WaitFor("Thermostat Wiring");
             Assert.StartsWith("== BottomNavigationPage ==\n[1] 1\n[2] (ContinueShopping)\n[3] (HamburgerMenu)", home);
             Assert.Contains("2 Due Soon Courses\n[6] 1 Newly enrolled courses \n[7] 1 Courses In Progress\n[8] 3 Courses Upcoming", home);

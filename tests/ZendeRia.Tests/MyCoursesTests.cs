@@ -12,13 +12,7 @@ namespace ZendeRia.Tests
 
         Phone SignIn()
         {
-            var phone = app.Phone();
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Login");
-            phone.Tap("Login");
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
+            var phone = app.SignIn();
             phone.WaitFor("Courses Upcoming");
             return phone;
         }

@@ -13,14 +13,7 @@ namespace ZendeRia.Tests
 
         Phone OpenProfile()
         {
-            var phone = app.Phone();
-            phone.WaitFor("== AppUpdatePopup ==");
-            phone.Tap("Not Now");
-            phone.WaitFor("] Login");
-            phone.Tap("Login");
-            phone.WaitFor("== AppUpdatePopup ==");
-            phone.Tap("Not Now");
-            phone.WaitFor("(HamburgerMenu)");
+            var phone = app.SignIn();
             phone.Tap("(HamburgerMenu)");
             return phone;
         }

@@ -1,7 +1,6 @@
 // Tests: the videos job (list, favourites, filter, watch history).
 using System.Linq;
 using System.Text.RegularExpressions;
-using Microsoft.AspNetCore.Builder;
 using Xunit;
 using ZendeRia.Host;
 
@@ -15,13 +14,7 @@ namespace ZendeRia.Tests
 
         Phone OpenVideos(string url = null, bool fromHome = false)
         {
-            var phone = app.Phone(url: url);
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
-            phone.WaitFor("Login");
-            phone.Tap("Login");
-            phone.WaitFor("Not Now");
-            phone.Tap("Not Now");
+            var phone = app.SignIn(url: url);
             var home = phone.WaitFor("Thermostat Wiring");
             if (fromHome)
                 phone.Tap(int.Parse(Regex.Match(home, @"\[(\d+)\] View all\n\[\d+\] Chiller").Groups[1].Value));
