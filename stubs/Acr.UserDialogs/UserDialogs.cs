@@ -1,7 +1,6 @@
 // Stand-in for Acr.UserDialogs: loading, alerts, confirms and toasts, answered by the phone stand-in.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace Acr.UserDialogs
@@ -10,8 +9,8 @@ namespace Acr.UserDialogs
     {
         void ShowLoading(string title = null);
         void HideLoading();
-        Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null);
-        Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null);
+        Task AlertAsync(string message, string title = null, string okText = null);
+        Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null);
         IDisposable Toast(string title, TimeSpan? dismissTimer = null);
     }
 
@@ -67,10 +66,10 @@ namespace Acr.UserDialogs
 
             public void HideLoading() => LoadingTitle = null;
 
-            public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null)
+            public Task AlertAsync(string message, string title = null, string okText = null)
                 => Open(new OpenDialog(title, message, okText ?? "Ok"));
 
-            public async Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null)
+            public async Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null)
             {
                 var ok = okText ?? "Ok";
                 return await Open(new OpenDialog(title, message, ok, cancelText ?? "Cancel")) == ok;

@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Forms.CircularProgressBar: a view holding its progress, stroke and colour.
-using Xamarin.Forms;
 
 namespace Xamarin.Forms.Controls
 {

@@ -11,6 +11,5 @@ namespace FFImageLoading.Forms
         public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
         public Aspect Aspect { get; set; }
         public TimeSpan? CacheDuration { get; set; }
-        public bool DownsampleToViewSize { get; set; }
     }
 }

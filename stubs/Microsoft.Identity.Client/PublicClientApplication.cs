@@ -35,21 +35,10 @@ namespace Microsoft.Identity.Client
 
     public class MsalException : Exception
     {
-        public MsalException(string errorCode, string errorMessage) : base(errorMessage) => ErrorCode = errorCode;
-        public string ErrorCode { get; }
+        public MsalException(string errorCode, string errorMessage) : base(errorMessage) { }
     }
 
-    public class MsalClientException : MsalException
-    {
-        public MsalClientException(string errorCode, string errorMessage) : base(errorCode, errorMessage) { }
-    }
-
-    public class MsalServiceException : MsalException
-    {
-        public MsalServiceException(string errorCode, string errorMessage) : base(errorCode, errorMessage) { }
-    }
-
-    public class MsalUiRequiredException : MsalServiceException
+    public class MsalUiRequiredException : MsalException
     {
         public MsalUiRequiredException(string errorCode, string errorMessage) : base(errorCode, errorMessage) { }
     }
@@ -130,7 +119,7 @@ namespace Microsoft.Identity.Client
         {
             var user = Environment.GetEnvironmentVariable("ZENDERIA_ACCOUNT");
             if (string.IsNullOrWhiteSpace(user))
-                throw new MsalClientException("authentication_canceled", "User canceled authentication.");
+                throw new MsalException("authentication_canceled", "User canceled authentication.");
             var form = new FormUrlEncodedContent(new Dictionary<string, string>
             {
                 ["client_id"] = clientId, ["grant_type"] = "password", ["username"] = user.Trim(),
@@ -140,7 +129,7 @@ namespace Microsoft.Identity.Client
             using var body = JsonDocument.Parse(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
             var root = body.RootElement;
             if (!response.IsSuccessStatusCode)
-                throw new MsalServiceException(root.GetProperty("error").GetString(), root.GetProperty("error_description").GetString());
+                throw new MsalException(root.GetProperty("error").GetString(), root.GetProperty("error_description").GetString());
             var result = new AuthenticationResult(root.GetProperty("access_token").GetString(), new Account { Username = user.Trim() });
             lock (cache)
             {

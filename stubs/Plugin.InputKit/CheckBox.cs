@@ -29,7 +29,7 @@ namespace Plugin.InputKit.Shared.Controls
             GestureRecognizers.Add(tap);
         }
 
-        public enum CheckType { Box, Check, Cross, Star, Material }
+        public enum CheckType { Material }
 
         public event EventHandler CheckChanged;
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Prism.DryIoc;
 using Prism.Ioc;
 using Prism.Mvvm;
@@ -21,11 +20,6 @@ namespace Prism.Ioc
     {
         IContainerRegistry Register(Type from, Type to);
         IContainerRegistry RegisterSingleton(Type from, Type to);
-        IContainerRegistry RegisterInstance(Type type, object instance);
-    }
-
-    public interface IContainerExtension : IContainerProvider, IContainerRegistry
-    {
     }
 
     public static class IContainerRegistryExtensions
@@ -36,28 +30,20 @@ namespace Prism.Ioc
         public static IContainerRegistry RegisterSingleton<TFrom, TTo>(this IContainerRegistry registry) where TTo : TFrom
             => registry.RegisterSingleton(typeof(TFrom), typeof(TTo));
 
-        public static IContainerRegistry RegisterSingleton<T>(this IContainerRegistry registry)
-            => registry.RegisterSingleton(typeof(T), typeof(T));
+        public static void RegisterForNavigation<TView>(this IContainerRegistry registry) where TView : Page
+            => PageNavigationRegistry.Register(typeof(TView).Name, typeof(TView));
 
-        public static IContainerRegistry RegisterInstance<T>(this IContainerRegistry registry, T instance)
-            => registry.RegisterInstance(typeof(T), instance);
-
-        public static void RegisterForNavigation<TView>(this IContainerRegistry registry, string name = null) where TView : Page
-            => PageNavigationRegistry.Register(name ?? typeof(TView).Name, typeof(TView));
-
-        public static void RegisterForNavigation<TView, TViewModel>(this IContainerRegistry registry, string name = null) where TView : Page
+        public static void RegisterForNavigation<TView, TViewModel>(this IContainerRegistry registry) where TView : Page
         {
-            registry.RegisterForNavigation<TView>(name);
+            registry.RegisterForNavigation<TView>();
             ViewModelLocationProvider.Register(typeof(TView), typeof(TViewModel));
         }
-
-        public static T Resolve<T>(this IContainerProvider provider) => (T)provider.Resolve(typeof(T));
     }
 }
 
 namespace Prism.DryIoc
 {
-    public class DryIocContainerExtension : IContainerExtension
+    public class DryIocContainerExtension : IContainerProvider, IContainerRegistry
     {
         readonly Dictionary<Type, (Type To, bool Singleton)> registrations = new Dictionary<Type, (Type, bool)>();
         readonly Dictionary<Type, object> instances = new Dictionary<Type, object>();
@@ -122,7 +108,6 @@ namespace Prism
 {
     public interface IPlatformInitializer
     {
-        void RegisterTypes(IContainerRegistry containerRegistry);
     }
 
     public abstract class PrismApplicationBase : Application
@@ -131,21 +116,17 @@ namespace Prism
 
         protected PrismApplicationBase(IPlatformInitializer platformInitializer = null)
         {
-            PageNavigationService.MainContext = SynchronizationContext.Current;
             ViewModelLocationProvider.SetDefaultViewModelFactory(container.Resolve);
-            container.RegisterInstance<IContainerProvider>(container);
+            container.RegisterInstance(typeof(IContainerProvider), container);
             container.Register<INavigationService, PageNavigationService>();
             container.RegisterSingleton<IPageDialogService, PageDialogService>();
             container.RegisterSingleton<IDeviceService, DeviceService>();
-            platformInitializer?.RegisterTypes(container);
             RegisterTypes(container);
-            NavigationService = container.Resolve<INavigationService>();
+            NavigationService = (INavigationService)container.Resolve(typeof(INavigationService));
             OnInitialized();
         }
 
-        public IContainerProvider Container => container;
-
-        protected INavigationService NavigationService { get; set; }
+        protected INavigationService NavigationService { get; }
 
         protected abstract void RegisterTypes(IContainerRegistry containerRegistry);
 

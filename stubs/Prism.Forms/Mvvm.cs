@@ -18,12 +18,9 @@ namespace Prism.Mvvm
             if (EqualityComparer<T>.Default.Equals(storage, value))
                 return false;
             storage = value;
-            RaisePropertyChanged(propertyName);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             return true;
         }
-
-        protected void RaisePropertyChanged([CallerMemberName] string propertyName = null)
-            => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 
     public static class ViewModelLocator
@@ -99,12 +96,6 @@ namespace Prism.Behaviors
     {
         public static readonly BindableProperty CommandProperty =
             BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
-        public static readonly BindableProperty CommandParameterProperty =
-            BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior));
-
-        VisualElement associated;
-        EventInfo eventInfo;
-        Delegate handler;
 
         public string EventName { get; set; }
 
@@ -114,40 +105,20 @@ namespace Prism.Behaviors
             set => SetValue(CommandProperty, value);
         }
 
-        public object CommandParameter
-        {
-            get => GetValue(CommandParameterProperty);
-            set => SetValue(CommandParameterProperty, value);
-        }
-
         protected override void OnAttachedTo(VisualElement bindable)
         {
             base.OnAttachedTo(bindable);
-            associated = bindable;
-            BindingContext = bindable.BindingContext;
-            bindable.BindingContextChanged += OnBindingContextChanged;
-            eventInfo = bindable.GetType().GetRuntimeEvent(EventName)
+            SetBinding(BindingContextProperty, new Binding(nameof(BindingContext), source: bindable));
+            var eventInfo = bindable.GetType().GetRuntimeEvent(EventName)
                 ?? throw new ArgumentException($"EventToCommandBehavior: no event '{EventName}' on {bindable.GetType().Name}");
             var method = typeof(EventToCommandBehavior).GetMethod(nameof(OnEventRaised), BindingFlags.NonPublic | BindingFlags.Instance);
-            handler = method.CreateDelegate(eventInfo.EventHandlerType, this);
-            eventInfo.AddEventHandler(bindable, handler);
+            eventInfo.AddEventHandler(bindable, method.CreateDelegate(eventInfo.EventHandlerType, this));
         }
-
-        protected override void OnDetachingFrom(VisualElement bindable)
-        {
-            eventInfo.RemoveEventHandler(bindable, handler);
-            bindable.BindingContextChanged -= OnBindingContextChanged;
-            associated = null;
-            base.OnDetachingFrom(bindable);
-        }
-
-        void OnBindingContextChanged(object sender, EventArgs e) => BindingContext = associated.BindingContext;
 
         void OnEventRaised(object sender, EventArgs e)
         {
-            var parameter = CommandParameter ?? e;
-            if (Command != null && Command.CanExecute(parameter))
-                Command.Execute(parameter);
+            if (Command != null && Command.CanExecute(e))
+                Command.Execute(e);
         }
     }
 }

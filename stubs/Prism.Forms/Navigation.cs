@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Prism.AppModel;
 using Prism.Common;
@@ -15,7 +14,6 @@ namespace Prism.Navigation
 {
     public interface INavigationParameters : IEnumerable<KeyValuePair<string, object>>
     {
-        void Add(string key, object value);
         bool ContainsKey(string key);
         T GetValue<T>(string key);
         bool TryGetValue<T>(string key, out T value);
@@ -60,13 +58,11 @@ namespace Prism.Navigation
     public interface INavigationResult
     {
         bool Success { get; }
-        Exception Exception { get; }
     }
 
     public class NavigationResult : INavigationResult
     {
         public bool Success { get; set; }
-        public Exception Exception { get; set; }
     }
 
     public interface INavigationService
@@ -86,7 +82,6 @@ namespace Prism.Navigation
 
     public class PageNavigationService : INavigationService
     {
-        internal static SynchronizationContext MainContext;
         readonly IContainerProvider container;
 
         public PageNavigationService(IContainerProvider container) => this.container = container;
@@ -110,14 +105,13 @@ namespace Prism.Navigation
                 catch (Exception e)
                 {
                     Console.Error.WriteLine($"Prism: navigation '{what}' failed: {e.GetBaseException()}");
-                    return new NavigationResult { Exception = e };
+                    return new NavigationResult();
                 }
             }
-            var context = MainContext;
-            if (context == null || SynchronizationContext.Current == context)
+            if (!Device.IsInvokeRequired)
                 return Guarded();
             var done = new TaskCompletionSource<INavigationResult>();
-            context.Post(async _ => done.SetResult(await Guarded()), null);
+            Device.BeginInvokeOnMainThread(async () => done.SetResult(await Guarded()));
             return done.Task;
         }
 
@@ -176,7 +170,7 @@ namespace Prism.Navigation
             var main = Application.Current.MainPage;
             var modal = main.Navigation.ModalStack;
             var top = modal.LastOrDefault() ?? main;
-            if (top is NavigationPage navigationPage && navigationPage.Navigation.NavigationStack.Count > 1)
+            if (top is NavigationPage navigationPage && navigationPage.NavigationStack.Count > 1)
                 return await navigationPage.PopAsync();
             return modal.Count > 0 ? await main.Navigation.PopModalAsync() : null;
         }

@@ -23,14 +23,6 @@ namespace Rg.Plugins.Popup.Pages
         public bool HasKeyboardOffset { get; set; } = true;
         public bool BackgroundInputTransparent { get; set; }
 
-        public void SendBackgroundClick()
-        {
-            if (OnBackgroundClicked())
-                Close();
-        }
-
-        protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
-
         protected override bool OnBackButtonPressed()
         {
             Close();
@@ -50,10 +42,10 @@ namespace Rg.Plugins.Popup.Services
     public interface IPopupNavigation
     {
         IReadOnlyList<PopupPage> PopupStack { get; }
-        Task PushAsync(PopupPage page, bool animate = true);
-        Task PopAsync(bool animate = true);
-        Task PopAllAsync(bool animate = true);
-        Task RemovePageAsync(PopupPage page, bool animate = true);
+        Task PushAsync(PopupPage page);
+        Task PopAsync();
+        Task PopAllAsync();
+        Task RemovePageAsync(PopupPage page);
     }
 
     public static class PopupNavigation
@@ -67,23 +59,23 @@ namespace Rg.Plugins.Popup.Services
 
         public IReadOnlyList<PopupPage> PopupStack => stack.ToArray();
 
-        public Task PushAsync(PopupPage page, bool animate = true)
+        public Task PushAsync(PopupPage page)
         {
             stack.Add(page);
             page.SendAppearing();
             return Task.CompletedTask;
         }
 
-        public Task PopAsync(bool animate = true)
-            => stack.Count == 0 ? throw new InvalidOperationException("No popup on the PopupStack") : RemovePageAsync(stack[^1], animate);
+        public Task PopAsync()
+            => stack.Count == 0 ? throw new InvalidOperationException("No popup on the PopupStack") : RemovePageAsync(stack[^1]);
 
-        public async Task PopAllAsync(bool animate = true)
+        public async Task PopAllAsync()
         {
             while (stack.Count > 0)
-                await PopAsync(animate);
+                await PopAsync();
         }
 
-        public Task RemovePageAsync(PopupPage page, bool animate = true)
+        public Task RemovePageAsync(PopupPage page)
         {
             if (!stack.Remove(page))
                 throw new InvalidOperationException("The page is not on the PopupStack");

@@ -10,9 +10,6 @@ namespace Xamarin.CommunityToolkit.Effects
     public static class TouchEffect
     {
         public static readonly BindableProperty NativeAnimationProperty = BindableProperty.CreateAttached("NativeAnimation", typeof(bool), typeof(TouchEffect), false);
-
-        public static bool GetNativeAnimation(BindableObject view) => (bool)view.GetValue(NativeAnimationProperty);
-        public static void SetNativeAnimation(BindableObject view, bool value) => view.SetValue(NativeAnimationProperty, value);
     }
 
     public static class ShadowEffect
@@ -22,25 +19,11 @@ namespace Xamarin.CommunityToolkit.Effects
         public static readonly BindableProperty RadiusProperty = BindableProperty.CreateAttached("Radius", typeof(double), typeof(ShadowEffect), 0d);
         public static readonly BindableProperty OffsetXProperty = BindableProperty.CreateAttached("OffsetX", typeof(double), typeof(ShadowEffect), 0d);
         public static readonly BindableProperty OffsetYProperty = BindableProperty.CreateAttached("OffsetY", typeof(double), typeof(ShadowEffect), 0d);
-
-        public static Color GetColor(BindableObject view) => (Color)view.GetValue(ColorProperty);
-        public static void SetColor(BindableObject view, Color value) => view.SetValue(ColorProperty, value);
-        public static double GetOpacity(BindableObject view) => (double)view.GetValue(OpacityProperty);
-        public static void SetOpacity(BindableObject view, double value) => view.SetValue(OpacityProperty, value);
-        public static double GetRadius(BindableObject view) => (double)view.GetValue(RadiusProperty);
-        public static void SetRadius(BindableObject view, double value) => view.SetValue(RadiusProperty, value);
-        public static double GetOffsetX(BindableObject view) => (double)view.GetValue(OffsetXProperty);
-        public static void SetOffsetX(BindableObject view, double value) => view.SetValue(OffsetXProperty, value);
-        public static double GetOffsetY(BindableObject view) => (double)view.GetValue(OffsetYProperty);
-        public static void SetOffsetY(BindableObject view, double value) => view.SetValue(OffsetYProperty, value);
     }
 
     public static class CornerRadiusEffect
     {
         public static readonly BindableProperty CornerRadiusProperty = BindableProperty.CreateAttached("CornerRadius", typeof(CornerRadius), typeof(CornerRadiusEffect), default(CornerRadius));
-
-        public static CornerRadius GetCornerRadius(BindableObject view) => (CornerRadius)view.GetValue(CornerRadiusProperty);
-        public static void SetCornerRadius(BindableObject view, CornerRadius value) => view.SetValue(CornerRadiusProperty, value);
     }
 }
 
@@ -60,9 +43,6 @@ namespace Xamarin.CommunityToolkit.Behaviors
         public static readonly BindableProperty EventNameProperty = BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior));
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
 
-        EventInfo eventInfo;
-        Delegate handler;
-
         public string EventName { get => (string)GetValue(EventNameProperty); set => SetValue(EventNameProperty, value); }
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
 
@@ -70,16 +50,8 @@ namespace Xamarin.CommunityToolkit.Behaviors
         {
             base.OnAttachedTo(bindable);
             SetBinding(BindingContextProperty, new Binding(nameof(BindingContext), source: bindable));
-            eventInfo = bindable.GetType().GetRuntimeEvent(EventName) ?? throw new ArgumentException("No event " + EventName);
-            handler = GetType().GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance).CreateDelegate(eventInfo.EventHandlerType, this);
-            eventInfo.AddEventHandler(bindable, handler);
-        }
-
-        protected override void OnDetachingFrom(VisualElement bindable)
-        {
-            eventInfo?.RemoveEventHandler(bindable, handler);
-            RemoveBinding(BindingContextProperty);
-            base.OnDetachingFrom(bindable);
+            var eventInfo = bindable.GetType().GetRuntimeEvent(EventName) ?? throw new ArgumentException("No event " + EventName);
+            eventInfo.AddEventHandler(bindable, GetType().GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance).CreateDelegate(eventInfo.EventHandlerType, this));
         }
 
         void OnEvent(object sender, EventArgs e)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -75,19 +74,15 @@ namespace Xamarin.CommunityToolkit.UI.Views
 
     public enum TabStripPlacement { Top, Bottom }
 
-    public enum TabIndicatorPlacement { Top, Center, Bottom }
+    public enum TabIndicatorPlacement { Top, Center }
 
-    public class TabSelectionChangedEventArgs : EventArgs
-    {
-        public int NewPosition { get; set; }
-        public int OldPosition { get; set; }
-    }
+    public class TabSelectionChangedEventArgs : EventArgs { }
 
     [ContentProperty(nameof(TabItems))]
     public class TabView : View
     {
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(TabView), 0, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((TabView)b).OnSelectedIndexChanged((int)o, (int)n));
+            propertyChanged: (b, o, n) => ((TabView)b).OnSelectedIndexChanged());
 
         public TabView()
         {
@@ -128,10 +123,10 @@ namespace Xamarin.CommunityToolkit.UI.Views
             }
         }
 
-        void OnSelectedIndexChanged(int oldIndex, int newIndex)
+        void OnSelectedIndexChanged()
         {
             UpdateSelection();
-            SelectionChanged?.Invoke(this, new TabSelectionChangedEventArgs { OldPosition = oldIndex, NewPosition = newIndex });
+            SelectionChanged?.Invoke(this, new TabSelectionChangedEventArgs());
         }
 
         void UpdateSelection()

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -10,13 +9,11 @@ namespace Xamarin.Essentials
     public static class Platform
     {
         static readonly List<string> opened = new List<string>();
-        internal static SynchronizationContext MainContext;
 
         public static IReadOnlyList<string> OpenedUris => opened;
 
         public static void Init()
         {
-            MainContext = SynchronizationContext.Current;
             lock (opened) opened.Clear();
             Preferences.values.Clear();
             SecureStorage.values.Clear();
@@ -27,15 +24,6 @@ namespace Xamarin.Essentials
         {
             lock (opened) opened.Add(uri);
             return Task.CompletedTask;
-        }
-    }
-
-    public static class MainThread
-    {
-        public static void BeginInvokeOnMainThread(Action action)
-        {
-            if (Platform.MainContext == null) action();
-            else Platform.MainContext.Post(_ => action(), null);
         }
     }
 
@@ -63,8 +51,6 @@ namespace Xamarin.Essentials
     {
         static string text;
 
-        public static Task<string> GetTextAsync() => Task.FromResult(text);
-
         public static Task SetTextAsync(string text)
         {
             Clipboard.text = text;
@@ -72,30 +58,11 @@ namespace Xamarin.Essentials
         }
     }
 
-    public enum NetworkAccess { Unknown, None, Local, ConstrainedInternet, Internet }
-
-    public class ConnectivityChangedEventArgs : EventArgs
-    {
-        public ConnectivityChangedEventArgs(NetworkAccess access) => NetworkAccess = access;
-        public NetworkAccess NetworkAccess { get; }
-    }
+    public enum NetworkAccess { None, Internet }
 
     public static class Connectivity
     {
-        static NetworkAccess access = NetworkAccess.Internet;
-
-        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
-
-        public static NetworkAccess NetworkAccess
-        {
-            get => access;
-            set
-            {
-                if (access == value) return;
-                access = value;
-                ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(value));
-            }
-        }
+        public static NetworkAccess NetworkAccess { get; set; } = NetworkAccess.Internet;
     }
 
     public static class Preferences
@@ -126,7 +93,7 @@ namespace Xamarin.Essentials
         public static string CurrentBuild => "1";
     }
 
-    public readonly struct DevicePlatform : IEquatable<DevicePlatform>
+    public readonly struct DevicePlatform
     {
         readonly string name;
 
@@ -135,12 +102,10 @@ namespace Xamarin.Essentials
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
         public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
 
-        public bool Equals(DevicePlatform other) => name == other.name;
-        public override bool Equals(object obj) => obj is DevicePlatform p && Equals(p);
+        public override bool Equals(object obj) => obj is DevicePlatform p && p.name == name;
         public override int GetHashCode() => name?.GetHashCode() ?? 0;
-        public override string ToString() => name;
-        public static bool operator ==(DevicePlatform a, DevicePlatform b) => a.Equals(b);
-        public static bool operator !=(DevicePlatform a, DevicePlatform b) => !a.Equals(b);
+        public static bool operator ==(DevicePlatform a, DevicePlatform b) => a.name == b.name;
+        public static bool operator !=(DevicePlatform a, DevicePlatform b) => a.name != b.name;
     }
 
     public static class DeviceInfo

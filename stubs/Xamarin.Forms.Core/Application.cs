@@ -1,9 +1,7 @@
 // Stand-in for Xamarin.Forms: Application, Device and Forms.Init (the UI thread's context).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
@@ -17,11 +15,10 @@ namespace Xamarin.Forms
 
         public Application() { current = this; }
 
-        public static Application Current { get => current; set => current = value; }
+        public static Application Current => current;
         public ResourceDictionary Resources { get => resources ??= new ResourceDictionary(); set => resources = value; }
         internal ResourceDictionary ResourcesOrNull => resources;
         public IReadOnlyList<Page> ModalStack => modalStack.AsReadOnly();
-        public INavigation Navigation => new NavigationProxy(MainPage);
         public override IReadOnlyList<Element> LogicalChildren => mainPage != null ? new Element[] { mainPage } : Array.Empty<Element>();
 
         public Page MainPage
@@ -31,13 +28,11 @@ namespace Xamarin.Forms
             {
                 if (mainPage == value) return;
                 var old = mainPage;
-                OnPropertyChanging();
                 mainPage = value;
                 var top = modalStack.Count == 0;
                 if (top) old?.SendDisappearing();
                 RemoveChild(old);
                 AddChild(value);
-                OnPropertyChanged();
                 if (top) value?.SendAppearing();
             }
         }
@@ -75,7 +70,6 @@ namespace Xamarin.Forms
     public static class Device
     {
         public const string Android = "Android";
-        public const string iOS = "iOS";
         public static string RuntimePlatform => Android;
 
         internal static SynchronizationContext MainContext;
@@ -91,13 +85,10 @@ namespace Xamarin.Forms
 
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init()
         {
             Device.MainContext = SynchronizationContext.Current;
             OpenAlerts.items.Clear();
-            IsInitialized = true;
         }
     }
 }

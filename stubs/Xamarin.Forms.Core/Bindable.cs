@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace Xamarin.Forms
 {
-    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
+    public enum BindingMode { Default, TwoWay, OneWay }
 
     public interface IValueConverter
     {
@@ -20,13 +20,10 @@ namespace Xamarin.Forms
     {
         public delegate bool ValidateValueDelegate(BindableObject bindable, object value);
         public delegate void BindingPropertyChangedDelegate(BindableObject bindable, object oldValue, object newValue);
-        public delegate void BindingPropertyChangingDelegate(BindableObject bindable, object oldValue, object newValue);
-        public delegate object CoerceValueDelegate(BindableObject bindable, object value);
         public delegate object CreateDefaultValueDelegate(BindableObject bindable);
 
         BindableProperty(string propertyName, Type returnType, Type declaringType, object defaultValue, BindingMode defaultBindingMode,
-            ValidateValueDelegate validateValue, BindingPropertyChangedDelegate propertyChanged, BindingPropertyChangingDelegate propertyChanging,
-            CoerceValueDelegate coerceValue, CreateDefaultValueDelegate defaultValueCreator)
+            ValidateValueDelegate validateValue, BindingPropertyChangedDelegate propertyChanged, CreateDefaultValueDelegate defaultValueCreator)
         {
             PropertyName = propertyName;
             ReturnType = returnType;
@@ -39,8 +36,6 @@ namespace Xamarin.Forms
             DefaultBindingMode = defaultBindingMode == BindingMode.Default ? BindingMode.OneWay : defaultBindingMode;
             ValidateValue = validateValue;
             PropertyChanged = propertyChanged;
-            PropertyChanging = propertyChanging;
-            CoerceValue = coerceValue;
             DefaultValueCreator = defaultValueCreator;
         }
 
@@ -51,30 +46,24 @@ namespace Xamarin.Forms
         public BindingMode DefaultBindingMode { get; }
         internal ValidateValueDelegate ValidateValue { get; }
         internal BindingPropertyChangedDelegate PropertyChanged { get; }
-        internal BindingPropertyChangingDelegate PropertyChanging { get; }
-        internal CoerceValueDelegate CoerceValue { get; }
         internal CreateDefaultValueDelegate DefaultValueCreator { get; }
 
         public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
             BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-            => new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
+            BindingPropertyChangedDelegate propertyChanged = null, CreateDefaultValueDelegate defaultValueCreator = null)
+            => new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, defaultValueCreator);
 
         public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-            => new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
+            BindingPropertyChangedDelegate propertyChanged = null, CreateDefaultValueDelegate defaultValueCreator = null)
+            => new BindableProperty(propertyName, returnType, declaringType, defaultValue, BindingMode.OneWay, null, propertyChanged, defaultValueCreator);
 
         public override string ToString() => DeclaringType.Name + "." + PropertyName;
     }
 
     public static class BindableObjectExtensions
     {
-        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path, BindingMode mode = BindingMode.Default,
-            IValueConverter converter = null, string stringFormat = null)
-            => self.SetBinding(targetProperty, new Binding(path, mode, converter, stringFormat: stringFormat));
+        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path, string stringFormat = null)
+            => self.SetBinding(targetProperty, new Binding(path, stringFormat: stringFormat));
 
         public static void SetAppThemeColor(this BindableObject self, BindableProperty targetProperty, Color light, Color dark) => self.SetValue(targetProperty, light);
     }
@@ -95,8 +84,6 @@ namespace Xamarin.Forms
         object inheritedContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event PropertyChangingEventHandler PropertyChanging;
-        public event EventHandler BindingContextChanged;
 
         public object BindingContext
         {
@@ -106,7 +93,6 @@ namespace Xamarin.Forms
 
         public object GetValue(BindableProperty property)
         {
-            if (property == null) throw new ArgumentNullException(nameof(property));
             if (slots.TryGetValue(property, out var slot) && slot.IsSet) return slot.Value;
             if (property == BindingContextProperty) return inheritedContext;
             if (property.DefaultValueCreator != null)
@@ -135,7 +121,6 @@ namespace Xamarin.Forms
 
         internal void SetValueCore(BindableProperty property, object value, bool fromBinding)
         {
-            if (property == null) throw new ArgumentNullException(nameof(property));
             if (!property.ReturnType.IsInstanceOfType(value) && !(value == null && !property.ReturnType.IsValueType))
             {
                 value = ConvertTo(value, property.ReturnType, out var ok);
@@ -147,26 +132,14 @@ namespace Xamarin.Forms
             }
             if (property.ValidateValue != null && !property.ValidateValue(this, value))
                 throw new ArgumentException($"Value is an invalid value for {property.PropertyName}", nameof(value));
-            if (property.CoerceValue != null) value = property.CoerceValue(this, value);
 
             slots.TryGetValue(property, out var slot);
-            if (!fromBinding && slot?.Binding != null)
-            {
-                var mode = slot.Binding.EffectiveMode(property);
-                if (mode == BindingMode.OneWay || mode == BindingMode.OneTime) RemoveBinding(property);
-            }
+            if (!fromBinding && slot?.Binding != null && property.DefaultBindingMode == BindingMode.OneWay) RemoveBinding(property);
             var old = GetValue(property);
             slot ??= slots[property] = new Slot();
-            if (Equals(old, value))
-            {
-                slot.Value = value;
-                slot.IsSet = true;
-                return;
-            }
-            property.PropertyChanging?.Invoke(this, old, value);
-            OnPropertyChanging(property.PropertyName);
             slot.Value = value;
             slot.IsSet = true;
+            if (Equals(old, value)) return;
             if (!fromBinding) slot.Binding?.TargetChanged();
             Changed(property, old, value);
         }
@@ -201,7 +174,6 @@ namespace Xamarin.Forms
 
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
-            if (binding == null) throw new ArgumentNullException(nameof(binding));
             RemoveBinding(targetProperty);
             if (binding.Target != null && binding.Target != this) binding = binding.Clone();
             if (!slots.TryGetValue(targetProperty, out var slot)) slot = slots[targetProperty] = new Slot();
@@ -249,13 +221,10 @@ namespace Xamarin.Forms
             }
         }
 
-        protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
+        protected virtual void OnBindingContextChanged() { }
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
             => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-
-        protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null)
-            => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
 
         internal void UnapplyBindings()
         {

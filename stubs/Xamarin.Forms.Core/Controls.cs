@@ -71,9 +71,6 @@ namespace Xamarin.Forms
 
         public IList<Span> Spans { get; }
         public override IReadOnlyList<Element> LogicalChildren => Spans.ToList();
-        public override string ToString() => string.Concat(Spans.Select(s => s.Text));
-        public static implicit operator FormattedString(string text) => new FormattedString { Spans = { new Span { Text = text } } };
-        public static explicit operator string(FormattedString formatted) => formatted?.ToString();
     }
 
     [ContentProperty("Text")]
@@ -81,11 +78,8 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty TextProperty = P.Make<Span, string>(nameof(Text), "");
         public static readonly BindableProperty TextColorProperty = P.Make<Span, Color>(nameof(TextColor), Color.Default);
-        public static readonly BindableProperty BackgroundColorProperty = P.Make<Span, Color>(nameof(BackgroundColor), Color.Default);
         public static readonly BindableProperty FontSizeProperty = P.Make<Span, double>(nameof(FontSize), 14d);
         public static readonly BindableProperty FontFamilyProperty = P.Make<Span, string>(nameof(FontFamily));
-        public static readonly BindableProperty FontAttributesProperty = P.Make<Span, FontAttributes>(nameof(FontAttributes));
-        public static readonly BindableProperty TextDecorationsProperty = P.Make<Span, TextDecorations>(nameof(TextDecorations));
         public static readonly BindableProperty StyleProperty = P.Make<Span, Style>(nameof(Style), changed: (b, o, n) =>
         {
             foreach (var setter in ((Style)n)?.Setters ?? Array.Empty<Setter>())
@@ -94,11 +88,8 @@ namespace Xamarin.Forms
 
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
-        public Color BackgroundColor { get => (Color)GetValue(BackgroundColorProperty); set => SetValue(BackgroundColorProperty, value); }
         public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
         public string FontFamily { get => (string)GetValue(FontFamilyProperty); set => SetValue(FontFamilyProperty, value); }
-        public FontAttributes FontAttributes { get => (FontAttributes)GetValue(FontAttributesProperty); set => SetValue(FontAttributesProperty, value); }
-        public TextDecorations TextDecorations { get => (TextDecorations)GetValue(TextDecorationsProperty); set => SetValue(TextDecorationsProperty, value); }
         public Style Style { get => (Style)GetValue(StyleProperty); set => SetValue(StyleProperty, value); }
     }
 
@@ -107,28 +98,24 @@ namespace Xamarin.Forms
         public static readonly BindableProperty TextProperty = P.Make<Button, string>(nameof(Text));
         public static readonly BindableProperty TextColorProperty = P.Make<Button, Color>(nameof(TextColor), Color.Default);
         public static readonly BindableProperty FontSizeProperty = P.Make<Button, double>(nameof(FontSize), 14d);
-        public static readonly BindableProperty FontFamilyProperty = P.Make<Button, string>(nameof(FontFamily));
         public static readonly BindableProperty FontAttributesProperty = P.Make<Button, FontAttributes>(nameof(FontAttributes));
         public static readonly BindableProperty TextTransformProperty = P.Make<Button, TextTransform>(nameof(TextTransform), TextTransform.Default);
         public static readonly BindableProperty BorderColorProperty = P.Make<Button, Color>(nameof(BorderColor), Color.Default);
         public static readonly BindableProperty BorderWidthProperty = P.Make<Button, double>(nameof(BorderWidth), -1d);
         public static readonly BindableProperty CornerRadiusProperty = P.Make<Button, int>(nameof(CornerRadius), -1);
         public static readonly BindableProperty PaddingProperty = P.Make<Button, Thickness>(nameof(Padding));
-        public static readonly BindableProperty ImageSourceProperty = P.Make<Button, ImageSource>(nameof(ImageSource));
         public static readonly BindableProperty CommandProperty = P.Make<Button, ICommand>(nameof(Command));
         public static readonly BindableProperty CommandParameterProperty = P.Make<Button, object>(nameof(CommandParameter));
 
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
         public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
-        public string FontFamily { get => (string)GetValue(FontFamilyProperty); set => SetValue(FontFamilyProperty, value); }
         public FontAttributes FontAttributes { get => (FontAttributes)GetValue(FontAttributesProperty); set => SetValue(FontAttributesProperty, value); }
         public TextTransform TextTransform { get => (TextTransform)GetValue(TextTransformProperty); set => SetValue(TextTransformProperty, value); }
         public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
         public double BorderWidth { get => (double)GetValue(BorderWidthProperty); set => SetValue(BorderWidthProperty, value); }
         public int CornerRadius { get => (int)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-        public ImageSource ImageSource { get => (ImageSource)GetValue(ImageSourceProperty); set => SetValue(ImageSourceProperty, value); }
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
@@ -145,20 +132,10 @@ namespace Xamarin.Forms
     public class ImageButton : View
     {
         public static readonly BindableProperty SourceProperty = P.Make<ImageButton, ImageSource>(nameof(Source));
-        public static readonly BindableProperty AspectProperty = P.Make<ImageButton, Aspect>(nameof(Aspect));
-        public static readonly BindableProperty BorderColorProperty = P.Make<ImageButton, Color>(nameof(BorderColor), Color.Default);
-        public static readonly BindableProperty BorderWidthProperty = P.Make<ImageButton, double>(nameof(BorderWidth), -1d);
-        public static readonly BindableProperty CornerRadiusProperty = P.Make<ImageButton, int>(nameof(CornerRadius), -1);
-        public static readonly BindableProperty PaddingProperty = P.Make<ImageButton, Thickness>(nameof(Padding));
         public static readonly BindableProperty CommandProperty = P.Make<ImageButton, ICommand>(nameof(Command));
         public static readonly BindableProperty CommandParameterProperty = P.Make<ImageButton, object>(nameof(CommandParameter));
 
         public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
-        public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
-        public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
-        public double BorderWidth { get => (double)GetValue(BorderWidthProperty); set => SetValue(BorderWidthProperty, value); }
-        public int CornerRadius { get => (int)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
-        public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
@@ -189,20 +166,16 @@ namespace Xamarin.Forms
         public static implicit operator ImageSource(string source) =>
             Uri.TryCreate(source, UriKind.Absolute, out var uri) && uri.Scheme != "file" ? FromUri(uri) : FromFile(source);
 
-        public static implicit operator ImageSource(Uri uri) => FromUri(uri);
     }
 
     public sealed class FileImageSource : ImageSource
     {
         public string File { get; set; }
-        public override string ToString() => "File: " + File;
-        public static implicit operator FileImageSource(string file) => new FileImageSource { File = file };
     }
 
     public sealed class UriImageSource : ImageSource
     {
         public Uri Uri { get; set; }
-        public override string ToString() => "Uri: " + Uri;
     }
 
     public sealed class StreamImageSource : ImageSource
@@ -210,24 +183,17 @@ namespace Xamarin.Forms
         public Func<CancellationToken, Task<Stream>> Stream { get; set; }
     }
 
-    public class TextChangedEventArgs : EventArgs
-    {
-        public TextChangedEventArgs(string oldTextValue, string newTextValue) { OldTextValue = oldTextValue; NewTextValue = newTextValue; }
-        public string OldTextValue { get; }
-        public string NewTextValue { get; }
-    }
+    public class TextChangedEventArgs : EventArgs { }
 
     public class InputView : View
     {
         public static readonly BindableProperty TextProperty = P.Make<InputView, string>(nameof(Text), null, BindingMode.TwoWay,
-            (b, o, n) => ((InputView)b).TextChanged?.Invoke(b, new TextChangedEventArgs((string)o, (string)n)));
+            (b, o, n) => ((InputView)b).TextChanged?.Invoke(b, new TextChangedEventArgs()));
         public static readonly BindableProperty PlaceholderProperty = P.Make<InputView, string>(nameof(Placeholder));
         public static readonly BindableProperty PlaceholderColorProperty = P.Make<InputView, Color>(nameof(PlaceholderColor), Color.Default);
         public static readonly BindableProperty TextColorProperty = P.Make<InputView, Color>(nameof(TextColor), Color.Default);
         public static readonly BindableProperty FontSizeProperty = P.Make<InputView, double>(nameof(FontSize), 14d);
         public static readonly BindableProperty FontFamilyProperty = P.Make<InputView, string>(nameof(FontFamily));
-        public static readonly BindableProperty FontAttributesProperty = P.Make<InputView, FontAttributes>(nameof(FontAttributes));
-        public static readonly BindableProperty TextTransformProperty = P.Make<InputView, TextTransform>(nameof(TextTransform), TextTransform.Default);
 
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public string Placeholder { get => (string)GetValue(PlaceholderProperty); set => SetValue(PlaceholderProperty, value); }
@@ -235,8 +201,6 @@ namespace Xamarin.Forms
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
         public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
         public string FontFamily { get => (string)GetValue(FontFamilyProperty); set => SetValue(FontFamilyProperty, value); }
-        public FontAttributes FontAttributes { get => (FontAttributes)GetValue(FontAttributesProperty); set => SetValue(FontAttributesProperty, value); }
-        public TextTransform TextTransform { get => (TextTransform)GetValue(TextTransformProperty); set => SetValue(TextTransformProperty, value); }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler Completed;
@@ -246,21 +210,15 @@ namespace Xamarin.Forms
 
     public class Entry : InputView
     {
-        public static readonly BindableProperty HorizontalTextAlignmentProperty = P.Make<Entry, TextAlignment>(nameof(HorizontalTextAlignment));
-        public static readonly BindableProperty VerticalTextAlignmentProperty = P.Make<Entry, TextAlignment>(nameof(VerticalTextAlignment), TextAlignment.Center);
         public static readonly BindableProperty ClearButtonVisibilityProperty = P.Make<Entry, ClearButtonVisibility>(nameof(ClearButtonVisibility));
 
-        public TextAlignment HorizontalTextAlignment { get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty); set => SetValue(HorizontalTextAlignmentProperty, value); }
-        public TextAlignment VerticalTextAlignment { get => (TextAlignment)GetValue(VerticalTextAlignmentProperty); set => SetValue(VerticalTextAlignmentProperty, value); }
         public ClearButtonVisibility ClearButtonVisibility { get => (ClearButtonVisibility)GetValue(ClearButtonVisibilityProperty); set => SetValue(ClearButtonVisibilityProperty, value); }
     }
 
     public class CheckBox : View
     {
         public static readonly BindableProperty IsCheckedProperty = P.Make<CheckBox, bool>(nameof(IsChecked), false, BindingMode.TwoWay);
-        public static readonly BindableProperty ColorProperty = P.Make<CheckBox, Color>(nameof(Color), Color.Default);
         public bool IsChecked { get => (bool)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
-        public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
     }
 
     public class ActivityIndicator : View

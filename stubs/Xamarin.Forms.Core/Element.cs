@@ -21,15 +21,12 @@ namespace Xamarin.Forms
             set
             {
                 if (parent == value) return;
-                OnPropertyChanging();
                 parent = value;
                 if (parent != null)
                 {
                     SetInheritedBindingContext(this, parent.BindingContext);
                     Refresh(this);
                 }
-                OnParentSet();
-                OnPropertyChanged();
             }
         }
 
@@ -44,8 +41,6 @@ namespace Xamarin.Forms
                 foreach (var pair in e.dynamicResources) e.ResolveDynamic(pair.Key, pair.Value);
             foreach (var child in e.ContextChildren) Refresh(child);
         }
-
-        protected virtual void OnParentSet() { }
 
         internal void AddChild(Element child)
         {
@@ -114,7 +109,6 @@ namespace Xamarin.Forms
         readonly Action<T> added, removed;
         public AttachedList(Action<T> added, Action<T> removed) { this.added = added; this.removed = removed; }
         protected override void InsertItem(int index, T item) { base.InsertItem(index, item); added(item); }
-        protected override void SetItem(int index, T item) { removed(this[index]); base.SetItem(index, item); added(item); }
         protected override void RemoveItem(int index) { var item = this[index]; base.RemoveItem(index); removed(item); }
         protected override void ClearItems() { var items = new List<T>(this); base.ClearItems(); items.ForEach(removed); }
     }
@@ -123,15 +117,9 @@ namespace Xamarin.Forms
     {
         readonly Dictionary<string, object> items = new Dictionary<string, object>();
 
-        public object this[string key]
-        {
-            get => TryGetValue(key, out var v) ? v : throw new KeyNotFoundException($"The resource '{key}' is not present in the dictionary.");
-            set => items[key] = value;
-        }
+        public object this[string key] => TryGetValue(key, out var v) ? v : throw new KeyNotFoundException($"The resource '{key}' is not present in the dictionary.");
 
         public void Add(string key, object value) => items.Add(key, value);
-        public void Add(Style style) => items[style.TargetType.FullName] = style;
-        public bool ContainsKey(string key) => TryGetValue(key, out _);
 
         public bool TryGetValue(string key, out object value)
         {
@@ -167,13 +155,12 @@ namespace Xamarin.Forms
         public double WidthRequest { get => (double)GetValue(WidthRequestProperty); set => SetValue(WidthRequestProperty, value); }
         public double HeightRequest { get => (double)GetValue(HeightRequestProperty); set => SetValue(HeightRequestProperty, value); }
         public Style Style { get => (Style)GetValue(StyleProperty); set => SetValue(StyleProperty, value); }
-        public double Width => WidthRequest;
         public double Height => HeightRequest;
 
         public ResourceDictionary Resources { get => resources ??= new ResourceDictionary(); set => resources = value; }
         internal ResourceDictionary ResourcesOrNull => resources;
-        public IList<Behavior> Behaviors => behaviors ??= new AttachedList<Behavior>(b => ((IAttachedObject)b).AttachTo(this), b => ((IAttachedObject)b).DetachFrom(this));
-        public IList<TriggerBase> Triggers => triggers ??= new AttachedList<TriggerBase>(t => ((IAttachedObject)t).AttachTo(this), t => ((IAttachedObject)t).DetachFrom(this));
+        public IList<Behavior> Behaviors => behaviors ??= new AttachedList<Behavior>(b => b.AttachTo(this), b => { });
+        public IList<TriggerBase> Triggers => triggers ??= new AttachedList<TriggerBase>(t => t.AttachTo(this), t => t.DetachFrom(this));
         public INavigation Navigation => new NavigationProxy(this);
 
         internal void AddHost(Element host)
@@ -240,7 +227,6 @@ namespace Xamarin.Forms.Internals
     {
         object FindByName(string name);
         void RegisterName(string name, object scopedElement);
-        void UnregisterName(string name);
     }
 
     public class NameScope : INameScope
@@ -258,7 +244,5 @@ namespace Xamarin.Forms.Internals
             if (names.ContainsKey(name)) throw new ArgumentException($"An element with the name \"{name}\" already exists in this NameScope");
             names[name] = scopedElement;
         }
-
-        public void UnregisterName(string name) => names.Remove(name);
     }
 }

@@ -4,13 +4,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
-using System.Windows.Input;
 
 namespace Xamarin.Forms
 {
     sealed class ItemsRealizer
     {
-        readonly Element host;
         readonly Action<int, View> insert;
         readonly Action<int> removeAt;
         readonly Action clear;
@@ -18,9 +16,8 @@ namespace Xamarin.Forms
         int count;
         bool empty;
 
-        public ItemsRealizer(Element host, Action<int, View> insert, Action<int> removeAt, Action clear)
+        public ItemsRealizer(Action<int, View> insert, Action<int> removeAt, Action clear)
         {
-            this.host = host;
             this.insert = insert;
             this.removeAt = removeAt;
             this.clear = clear;
@@ -50,7 +47,7 @@ namespace Xamarin.Forms
 
         View Create(object item)
         {
-            var view = Template?.CreateFor(item, host) as View ?? new Label { Text = item?.ToString() };
+            var view = Template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
             view.BindingContext = item;
             return view;
         }
@@ -60,7 +57,7 @@ namespace Xamarin.Forms
             var view = EmptyView as View;
             if (view == null && EmptyViewTemplate != null)
             {
-                view = EmptyViewTemplate.CreateFor(EmptyView, host) as View;
+                view = EmptyViewTemplate.CreateContent() as View;
                 if (view != null && EmptyView != null) view.BindingContext = EmptyView;
             }
             if (view == null && EmptyView != null) view = new Label { Text = EmptyView.ToString() };
@@ -105,7 +102,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty SpanProperty = BindableProperty.Create(nameof(Span), typeof(int), typeof(GridItemsLayout), 1);
         public GridItemsLayout() { }
         public GridItemsLayout(ItemsLayoutOrientation orientation) { Orientation = orientation; }
-        public GridItemsLayout(int span, ItemsLayoutOrientation orientation) : this(orientation) { Span = span; }
         public ItemsLayoutOrientation Orientation { get; set; }
         public int Span { get => (int)GetValue(SpanProperty); set => SetValue(SpanProperty, value); }
         public double VerticalItemSpacing { get; set; }
@@ -127,8 +123,6 @@ namespace Xamarin.Forms
             propertyChanged: (b, o, n) => Refresh(b, r => r.Template = (DataTemplate)n));
         public static readonly BindableProperty EmptyViewProperty = BindableProperty.Create(nameof(EmptyView), typeof(object), typeof(ItemsView), null,
             propertyChanged: (b, o, n) => Refresh(b, r => r.EmptyView = n));
-        public static readonly BindableProperty EmptyViewTemplateProperty = BindableProperty.Create(nameof(EmptyViewTemplate), typeof(DataTemplate), typeof(ItemsView), null,
-            propertyChanged: (b, o, n) => Refresh(b, r => r.EmptyViewTemplate = (DataTemplate)n));
         public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
         public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
 
@@ -137,7 +131,7 @@ namespace Xamarin.Forms
 
         protected ItemsView()
         {
-            realizer = new ItemsRealizer(this,
+            realizer = new ItemsRealizer(
                 (i, v) => { items.Insert(i, v); AddChild(v); },
                 i => { var v = items[i]; items.RemoveAt(i); RemoveChild(v); },
                 () => { var old = items.ToList(); items.Clear(); old.ForEach(RemoveChild); });
@@ -146,7 +140,6 @@ namespace Xamarin.Forms
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
         public object EmptyView { get => GetValue(EmptyViewProperty); set => SetValue(EmptyViewProperty, value); }
-        public DataTemplate EmptyViewTemplate { get => (DataTemplate)GetValue(EmptyViewTemplateProperty); set => SetValue(EmptyViewTemplateProperty, value); }
         public ScrollBarVisibility HorizontalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); set => SetValue(HorizontalScrollBarVisibilityProperty, value); }
         public ScrollBarVisibility VerticalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); set => SetValue(VerticalScrollBarVisibilityProperty, value); }
         public override IReadOnlyList<Element> LogicalChildren => items.ToArray();
@@ -178,7 +171,7 @@ namespace Xamarin.Forms
             propertyChanged: (b, o, n) => Refresh(b, r => r.EmptyViewTemplate = (DataTemplate)n));
         static readonly BindableProperty RealizerProperty = BindableProperty.CreateAttached("Realizer", typeof(ItemsRealizer), typeof(Layout<View>), null,
             defaultValueCreator: b => b is Layout<View> layout
-                ? new ItemsRealizer(layout, (i, v) => layout.Children.Insert(i, v), i => layout.Children.RemoveAt(i), () => layout.Children.Clear())
+                ? new ItemsRealizer((i, v) => layout.Children.Insert(i, v), i => layout.Children.RemoveAt(i), () => layout.Children.Clear())
                 {
                     Template = GetItemTemplate(b),
                     EmptyView = GetEmptyView(b),
@@ -189,11 +182,9 @@ namespace Xamarin.Forms
         static ItemsRealizer Realizer(BindableObject b) => (ItemsRealizer)b.GetValue(RealizerProperty);
 
         public static IEnumerable GetItemsSource(BindableObject b) => (IEnumerable)b.GetValue(ItemsSourceProperty);
-        public static void SetItemsSource(BindableObject b, IEnumerable value) => b.SetValue(ItemsSourceProperty, value);
         public static DataTemplate GetItemTemplate(BindableObject b) => (DataTemplate)b.GetValue(ItemTemplateProperty);
         public static void SetItemTemplate(BindableObject b, DataTemplate value) => b.SetValue(ItemTemplateProperty, value);
         public static object GetEmptyView(BindableObject b) => b.GetValue(EmptyViewProperty);
-        public static void SetEmptyView(BindableObject b, object value) => b.SetValue(EmptyViewProperty, value);
         public static DataTemplate GetEmptyViewTemplate(BindableObject b) => (DataTemplate)b.GetValue(EmptyViewTemplateProperty);
         public static void SetEmptyViewTemplate(BindableObject b, DataTemplate value) => b.SetValue(EmptyViewTemplateProperty, value);
     }

@@ -1,11 +1,7 @@
 // Stand-in for Xamarin.Forms: layouts and content holders (StackLayout, Grid, ContentView, Frame, ScrollView ...).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
-using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Input;
 
 namespace Xamarin.Forms
@@ -36,7 +32,6 @@ namespace Xamarin.Forms
 
         public IList<T> Children => children;
         public override IReadOnlyList<Element> LogicalChildren => children;
-
     }
 
     public class StackLayout : Layout<View>
@@ -51,10 +46,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rectangle), typeof(AbsoluteLayout), new Rectangle(0, 0, -1, -1));
         public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
-        public static Rectangle GetLayoutBounds(BindableObject bindable) => (Rectangle)bindable.GetValue(LayoutBoundsProperty);
-        public static void SetLayoutBounds(BindableObject bindable, Rectangle bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
-        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject bindable) => (AbsoluteLayoutFlags)bindable.GetValue(LayoutFlagsProperty);
-        public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags) => bindable.SetValue(LayoutFlagsProperty, flags);
     }
 
     public interface IGridList<T> : IList<T> where T : View
@@ -65,8 +56,6 @@ namespace Xamarin.Forms
     public sealed class RowDefinition : BindableObject
     {
         public static readonly BindableProperty HeightProperty = BindableProperty.Create(nameof(Height), typeof(GridLength), typeof(RowDefinition), GridLength.Star);
-        public RowDefinition() { }
-        public RowDefinition(GridLength height) { Height = height; }
         public GridLength Height { get => (GridLength)GetValue(HeightProperty); set => SetValue(HeightProperty, value); }
     }
 
@@ -81,23 +70,12 @@ namespace Xamarin.Forms
     public sealed class RowDefinitionCollection : Collection<RowDefinition> { }
     public sealed class ColumnDefinitionCollection : Collection<ColumnDefinition> { }
 
-    public abstract class TypeConverter
+    public sealed class ColumnDefinitionCollectionTypeConverter
     {
-        public virtual object ConvertFromInvariantString(string value) => throw new NotSupportedException();
-    }
-
-    public sealed class ColumnDefinitionCollectionTypeConverter : TypeConverter
-    {
-        public override object ConvertFromInvariantString(string value)
+        public object ConvertFromInvariantString(string value)
         {
             var columns = new ColumnDefinitionCollection();
-            foreach (var part in (value ?? "").Split(','))
-            {
-                var s = part.Trim();
-                var n = s.TrimEnd('*');
-                columns.Add(new ColumnDefinition(s.Equals("auto", StringComparison.OrdinalIgnoreCase) ? GridLength.Auto
-                    : new GridLength(n.Length == 0 ? 1 : double.Parse(n, CultureInfo.InvariantCulture), s.EndsWith("*") ? GridUnitType.Star : GridUnitType.Absolute)));
-            }
+            foreach (var part in (value ?? "").Split(',')) columns.Add(new ColumnDefinition(GridLength.Parse(part)));
             return columns;
         }
     }
@@ -107,7 +85,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
         public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0);
         public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1);
-        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1);
         public static readonly BindableProperty RowSpacingProperty = BindableProperty.Create(nameof(RowSpacing), typeof(double), typeof(Grid), 6d);
         public static readonly BindableProperty ColumnSpacingProperty = BindableProperty.Create(nameof(ColumnSpacing), typeof(double), typeof(Grid), 6d);
         public static readonly BindableProperty RowDefinitionsProperty = BindableProperty.Create(nameof(RowDefinitions), typeof(RowDefinitionCollection), typeof(Grid), null,
@@ -135,14 +112,9 @@ namespace Xamarin.Forms
         public double RowSpacing { get => (double)GetValue(RowSpacingProperty); set => SetValue(RowSpacingProperty, value); }
         public double ColumnSpacing { get => (double)GetValue(ColumnSpacingProperty); set => SetValue(ColumnSpacingProperty, value); }
 
-        public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
-        public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
-        public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty);
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
-        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty);
-        public static void SetColumnSpan(BindableObject bindable, int value) => bindable.SetValue(ColumnSpanProperty, value);
     }
 
     public class TemplatedView : Layout
@@ -206,16 +178,14 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(RefreshView), false, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((RefreshView)b).RefreshingChanged((bool)n));
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(RefreshView), null);
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(RefreshView), null);
 
         public bool IsRefreshing { get => (bool)GetValue(IsRefreshingProperty); set => SetValue(IsRefreshingProperty, value); }
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
-        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
         void RefreshingChanged(bool refreshing)
         {
             if (!refreshing) return;
-            if (Command != null && Command.CanExecute(CommandParameter)) Command.Execute(CommandParameter);
+            if (Command != null && Command.CanExecute(null)) Command.Execute(null);
         }
     }
 }

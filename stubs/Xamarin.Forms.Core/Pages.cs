@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms: pages, navigation (NavigationPage, modal stack), page alerts and lifecycle.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
@@ -12,24 +11,16 @@ namespace Xamarin.Forms
     {
         IReadOnlyList<Page> NavigationStack { get; }
         IReadOnlyList<Page> ModalStack { get; }
-        Task PushAsync(Page page);
-        Task PushAsync(Page page, bool animated);
-        Task<Page> PopAsync();
-        Task<Page> PopAsync(bool animated);
         Task PushModalAsync(Page page);
-        Task PushModalAsync(Page page, bool animated);
         Task<Page> PopModalAsync();
-        Task<Page> PopModalAsync(bool animated);
     }
 
     public class Page : VisualElement
     {
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Page), null);
-        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
 
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
-        public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         internal bool HasAppeared { get; private set; }
 
@@ -55,7 +46,7 @@ namespace Xamarin.Forms
 
         public bool SendBackButtonPressed() => OnBackButtonPressed();
 
-        public virtual void SendAppearing()
+        public void SendAppearing()
         {
             if (HasAppeared) return;
             HasAppeared = true;
@@ -64,7 +55,7 @@ namespace Xamarin.Forms
             foreach (var child in LogicalChildren.OfType<Page>()) child.SendAppearing();
         }
 
-        public virtual void SendDisappearing()
+        public void SendDisappearing()
         {
             if (!HasAppeared) return;
             HasAppeared = false;
@@ -77,10 +68,6 @@ namespace Xamarin.Forms
 
         public async Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
             => await OpenAlerts.Open(title, message, new[] { accept, cancel }) == accept;
-
-        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
-            => OpenAlerts.Open(title, null, new[] { cancel, destruction }.Concat(buttons ?? Array.Empty<string>()).Where(b => b != null).ToArray());
-
     }
 
     [ContentProperty("Content")]
@@ -100,18 +87,13 @@ namespace Xamarin.Forms
 
         readonly List<Page> stack = new List<Page>();
 
-        public NavigationPage() { }
-        public NavigationPage(Page root) { PushAsync(root); }
-
         public Color BarBackgroundColor { get => (Color)GetValue(BarBackgroundColorProperty); set => SetValue(BarBackgroundColorProperty, value); }
         public Color BarTextColor { get => (Color)GetValue(BarTextColorProperty); set => SetValue(BarTextColorProperty, value); }
         public Page CurrentPage => stack.LastOrDefault();
         public IReadOnlyList<Page> NavigationStack => stack.AsReadOnly();
         public override IReadOnlyList<Element> LogicalChildren => stack.Count > 0 ? new Element[] { CurrentPage } : Array.Empty<Element>();
 
-        public static bool GetHasNavigationBar(BindableObject page) => (bool)page.GetValue(HasNavigationBarProperty);
         public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
-        public static bool GetHasBackButton(Page page) => (bool)page.GetValue(HasBackButtonProperty);
         public static void SetHasBackButton(Page page, bool value) => page.SetValue(HasBackButtonProperty, value);
 
         void Switch(Page from, Page to)
@@ -121,42 +103,26 @@ namespace Xamarin.Forms
             to?.SendAppearing();
         }
 
-        public Task PushAsync(Page page) => PushAsync(page, true);
-
-        public Task PushAsync(Page page, bool animated)
+        public Task PushAsync(Page page)
         {
-            if (page == null) throw new ArgumentNullException(nameof(page));
             var old = CurrentPage;
             stack.Add(page);
             AddChild(page);
-            OnPropertyChanged(nameof(CurrentPage));
             Switch(old, page);
             return Task.CompletedTask;
         }
 
-        public Task<Page> PopAsync() => PopAsync(true);
-
-        public Task<Page> PopAsync(bool animated)
+        public Task<Page> PopAsync()
         {
             if (stack.Count <= 1) return Task.FromResult<Page>(null);
             var page = CurrentPage;
             stack.RemoveAt(stack.Count - 1);
-            OnPropertyChanged(nameof(CurrentPage));
             Switch(page, CurrentPage);
             RemoveChild(page);
             return Task.FromResult(page);
         }
 
-        protected override bool OnBackButtonPressed()
-        {
-            if (CurrentPage?.SendBackButtonPressed() == true) return true;
-            if (stack.Count > 1)
-            {
-                PopAsync();
-                return true;
-            }
-            return base.OnBackButtonPressed();
-        }
+        protected override bool OnBackButtonPressed() => CurrentPage?.SendBackButtonPressed() == true || base.OnBackButtonPressed();
     }
 
     sealed class NavigationProxy : INavigation
@@ -171,25 +137,17 @@ namespace Xamarin.Forms
             return null;
         }
 
-        NavigationPage Required() => Nav() ?? throw new InvalidOperationException("PushAsync is not supported globally on Android, please use a NavigationPage.");
         static Application App => Application.Current;
 
         public IReadOnlyList<Page> NavigationStack => Nav()?.NavigationStack ?? (from is Page p ? new[] { p } : Array.Empty<Page>());
         public IReadOnlyList<Page> ModalStack => App?.ModalStack ?? Array.Empty<Page>();
-        public Task PushAsync(Page page) => Required().PushAsync(page);
-        public Task PushAsync(Page page, bool animated) => Required().PushAsync(page);
-        public Task<Page> PopAsync() => Required().PopAsync();
-        public Task<Page> PopAsync(bool animated) => Required().PopAsync();
-        public Task PushModalAsync(Page page) => PushModalAsync(page, true);
-
-        public Task PushModalAsync(Page page, bool animated)
+        public Task PushModalAsync(Page page)
         {
             App.PushModal(page);
             return Task.CompletedTask;
         }
 
-        public Task<Page> PopModalAsync() => PopModalAsync(true);
-        public Task<Page> PopModalAsync(bool animated) => Task.FromResult(App.PopModal(null));
+        public Task<Page> PopModalAsync() => Task.FromResult(App.PopModal(null));
     }
 }
 

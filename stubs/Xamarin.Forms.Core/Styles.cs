@@ -7,12 +7,6 @@ using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
 {
-    public interface IAttachedObject
-    {
-        void AttachTo(BindableObject bindable);
-        void DetachFrom(BindableObject bindable);
-    }
-
     [ContentProperty("Setters")]
     public sealed class Style
     {
@@ -36,16 +30,15 @@ namespace Xamarin.Forms
 
         internal Action Remember(BindableObject bindable)
         {
-            var target = bindable;
             if (Property == null) return () => { };
-            var wasSet = target.IsSet(Property);
-            var old = target.GetValue(Property);
-            var binding = target.GetBinding(Property);
+            var wasSet = bindable.IsSet(Property);
+            var old = bindable.GetValue(Property);
+            var binding = bindable.GetBinding(Property);
             return () =>
             {
-                if (binding != null) target.SetBinding(Property, binding);
-                else if (wasSet) target.SetValueCore(Property, old, true);
-                else target.ClearValue(Property);
+                if (binding != null) bindable.SetBinding(Property, binding);
+                else if (wasSet) bindable.SetValueCore(Property, old, true);
+                else bindable.ClearValue(Property);
             };
         }
     }
@@ -68,7 +61,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ValueProperty = BindableProperty.Create("Value", typeof(object), typeof(ConditionHost), null,
             propertyChanged: (b, o, n) => ((ConditionHost)b).Changed?.Invoke());
         public Action Changed;
-        internal void UnapplyAll() => UnapplyBindings();
     }
 
     public sealed class BindingCondition : Condition
@@ -80,23 +72,16 @@ namespace Xamarin.Forms
         {
             var host = new ConditionHost();
             if (Binding == null) return host;
-            if (target is VisualElement ve) ve.AddHost(host);
-            else SetInheritedHostContext(target, host);
+            ((VisualElement)target).AddHost(host);
             host.SetBinding(ConditionHost.ValueProperty, Binding.Clone());
             host.Changed = changed;
             return host;
         }
 
-        static void SetInheritedHostContext(BindableObject target, ConditionHost host)
-        {
-            BindableObject.SetInheritedBindingContext(host, target.BindingContext);
-            target.BindingContextChanged += (s, e) => BindableObject.SetInheritedBindingContext(host, target.BindingContext);
-        }
-
         internal override bool IsMet(BindableObject target, BindableObject watcher) => Matches(watcher.GetValue(ConditionHost.ValueProperty), Value);
     }
 
-    public abstract class TriggerBase : BindableObject, IAttachedObject
+    public abstract class TriggerBase : BindableObject
     {
         readonly Dictionary<BindableObject, Watch> watches = new Dictionary<BindableObject, Watch>();
 
@@ -115,12 +100,12 @@ namespace Xamarin.Forms
         {
             foreach (var target in new List<BindableObject>(watches.Keys))
             {
-                ((IAttachedObject)this).DetachFrom(target);
-                ((IAttachedObject)this).AttachTo(target);
+                DetachFrom(target);
+                AttachTo(target);
             }
         }
 
-        void IAttachedObject.AttachTo(BindableObject bindable)
+        internal void AttachTo(BindableObject bindable)
         {
             var watch = new Watch();
             watches[bindable] = watch;
@@ -128,7 +113,7 @@ namespace Xamarin.Forms
             Evaluate(bindable);
         }
 
-        void IAttachedObject.DetachFrom(BindableObject bindable)
+        internal void DetachFrom(BindableObject bindable)
         {
             if (!watches.TryGetValue(bindable, out var watch)) return;
             watches.Remove(bindable);
@@ -136,7 +121,7 @@ namespace Xamarin.Forms
             foreach (var w in watch.Watchers)
                 if (w is ConditionHost host)
                 {
-                    host.UnapplyAll();
+                    host.UnapplyBindings();
                     (bindable as VisualElement)?.RemoveHost(host);
                 }
         }
@@ -187,41 +172,20 @@ namespace Xamarin.Forms
         internal override IList<Setter> AllSetters => Setters;
     }
 
-    public abstract class Behavior : BindableObject, IAttachedObject
+    public abstract class Behavior : BindableObject
     {
-        internal Behavior(Type associatedType) { AssociatedType = associatedType; }
-        protected Type AssociatedType { get; }
-        protected virtual void OnAttachedTo(BindableObject bindable) { }
-        protected virtual void OnDetachingFrom(BindableObject bindable) { }
-        void IAttachedObject.AttachTo(BindableObject bindable) => OnAttachedTo(bindable);
-        void IAttachedObject.DetachFrom(BindableObject bindable) => OnDetachingFrom(bindable);
+        internal abstract void AttachTo(BindableObject bindable);
     }
 
     public abstract class Behavior<T> : Behavior where T : BindableObject
     {
-        protected Behavior() : base(typeof(T)) { }
-
-        protected override void OnAttachedTo(BindableObject bindable)
-        {
-            base.OnAttachedTo(bindable);
-            OnAttachedTo((T)bindable);
-        }
-
-        protected override void OnDetachingFrom(BindableObject bindable)
-        {
-            OnDetachingFrom((T)bindable);
-            base.OnDetachingFrom(bindable);
-        }
-
+        internal override void AttachTo(BindableObject bindable) => OnAttachedTo((T)bindable);
         protected virtual void OnAttachedTo(T bindable) { }
-        protected virtual void OnDetachingFrom(T bindable) { }
     }
 
     public interface IGestureRecognizer { }
 
-    public class GestureRecognizer : Element, IGestureRecognizer { }
-
-    public sealed class TapGestureRecognizer : GestureRecognizer
+    public sealed class TapGestureRecognizer : Element, IGestureRecognizer
     {
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(TapGestureRecognizer), null);
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(TapGestureRecognizer), null);
@@ -245,7 +209,6 @@ namespace Xamarin.Forms
         Func<object> loadTemplate;
 
         internal ElementTemplate() { }
-        internal ElementTemplate(Type type) : this(() => Activator.CreateInstance(type)) { }
         internal ElementTemplate(Func<object> loadTemplate) { this.loadTemplate = loadTemplate ?? throw new ArgumentNullException(nameof(loadTemplate)); }
 
         Func<object> IDataTemplate.LoadTemplate { get => loadTemplate; set => loadTemplate = value; }
@@ -253,46 +216,18 @@ namespace Xamarin.Forms
         public object CreateContent()
         {
             if (loadTemplate == null) throw new InvalidOperationException("LoadTemplate should not be null");
-            if (this is DataTemplateSelector) throw new InvalidOperationException("Cannot call CreateContent directly on a DataTemplateSelector");
-            var content = loadTemplate();
-            if (content is BindableObject bindable && this is DataTemplate dt)
-            {
-                foreach (var pair in dt.Values) bindable.SetValue(pair.Key, pair.Value);
-                foreach (var pair in dt.Bindings) bindable.SetBinding(pair.Key, pair.Value.Clone());
-            }
-            return content;
+            return loadTemplate();
         }
     }
 
     public class DataTemplate : ElementTemplate
     {
         public DataTemplate() { }
-        public DataTemplate(Type type) : base(type) { }
         public DataTemplate(Func<object> loadTemplate) : base(loadTemplate) { }
-        public IDictionary<BindableProperty, BindingBase> Bindings { get; } = new Dictionary<BindableProperty, BindingBase>();
-        public IDictionary<BindableProperty, object> Values { get; } = new Dictionary<BindableProperty, object>();
-        public void SetBinding(BindableProperty property, BindingBase binding) => Bindings[property] = binding;
-        public void SetValue(BindableProperty property, object value) => Values[property] = value;
-
-        internal object CreateFor(object item, BindableObject container)
-        {
-            var template = this;
-            for (var depth = 0; template is DataTemplateSelector selector && depth < 8; depth++)
-                template = selector.SelectTemplate(item, container);
-            return template?.CreateContent();
-        }
-    }
-
-    public abstract class DataTemplateSelector : DataTemplate
-    {
-        public DataTemplate SelectTemplate(object item, BindableObject container) => OnSelectTemplate(item, container);
-        protected abstract DataTemplate OnSelectTemplate(object item, BindableObject container);
     }
 
     public class ControlTemplate : ElementTemplate
     {
-        public ControlTemplate() { }
-        public ControlTemplate(Type type) : base(type) { }
         public ControlTemplate(Func<object> createTemplate) : base(createTemplate) { }
     }
 }

@@ -33,13 +33,9 @@ namespace Xamarin.Forms
             return FromRgba((int)(v >> 16) & 255, (int)(v >> 8) & 255, (int)v & 255, (int)(v >> 24) & 255);
         }
 
-        public string ToHex() => $"#{(int)(A * 255):X2}{(int)(R * 255):X2}{(int)(G * 255):X2}{(int)(B * 255):X2}";
         public bool Equals(Color other) => R == other.R && G == other.G && B == other.B && A == other.A;
         public override bool Equals(object obj) => obj is Color c && Equals(c);
         public override int GetHashCode() => HashCode.Combine(R, G, B, A);
-        public static bool operator ==(Color a, Color b) => a.Equals(b);
-        public static bool operator !=(Color a, Color b) => !a.Equals(b);
-        public override string ToString() => ToHex();
     }
 
     public struct Thickness : IEquatable<Thickness>
@@ -96,12 +92,16 @@ namespace Xamarin.Forms
         public GridLength(double value, GridUnitType type) { Value = value; GridUnitType = type; }
         public double Value { get; }
         public GridUnitType GridUnitType { get; }
-        public bool IsAbsolute => GridUnitType == GridUnitType.Absolute;
-        public bool IsAuto => GridUnitType == GridUnitType.Auto;
-        public bool IsStar => GridUnitType == GridUnitType.Star;
         public static readonly GridLength Auto = new GridLength(1, GridUnitType.Auto);
         public static readonly GridLength Star = new GridLength(1, GridUnitType.Star);
-        public static implicit operator GridLength(double absoluteValue) => new GridLength(absoluteValue);
+
+        internal static GridLength Parse(string s)
+        {
+            s = s.Trim();
+            var n = s.TrimEnd('*');
+            return s.Equals("auto", StringComparison.OrdinalIgnoreCase) ? Auto
+                : new GridLength(n.Length == 0 ? 1 : double.Parse(n, CultureInfo.InvariantCulture), s.EndsWith("*") ? GridUnitType.Star : GridUnitType.Absolute);
+        }
     }
 
     public struct Point
@@ -120,16 +120,16 @@ namespace Xamarin.Forms
         public double Height { get; set; }
     }
 
-    [Flags] public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
-    [Flags] public enum TextDecorations { None = 0, Underline = 1, Strikethrough = 2 }
-    public enum TextAlignment { Start, Center, End }
-    public enum TextTransform { None, Default, Lowercase, Uppercase }
-    public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
+    [Flags] public enum FontAttributes { None = 0, Bold = 1 }
+    [Flags] public enum TextDecorations { None = 0, Underline = 1 }
+    public enum TextAlignment { Start, Center }
+    public enum TextTransform { None, Default }
+    public enum LineBreakMode { WordWrap, TailTruncation }
     public enum StackOrientation { Vertical, Horizontal }
-    public enum ScrollOrientation { Vertical, Horizontal, Both, Neither }
+    public enum ScrollOrientation { Vertical, Horizontal }
     public enum ScrollBarVisibility { Default, Always, Never }
     public enum Aspect { AspectFit, AspectFill, Fill }
     public enum ClearButtonVisibility { Never, WhileEditing }
-    public enum AbsoluteLayoutFlags { None = 0, XProportional = 1, YProportional = 2, WidthProportional = 4, HeightProportional = 8, PositionProportional = 3, SizeProportional = 12, All = 15 }
+    public enum AbsoluteLayoutFlags { None = 0, All = 15 }
     public enum ItemsLayoutOrientation { Vertical, Horizontal }
 }

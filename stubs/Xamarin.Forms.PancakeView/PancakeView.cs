@@ -1,6 +1,5 @@
 // Stand-in for Xamarin.Forms.PancakeView: a ContentView whose corners, border and shadow are held values.
 using System;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Xamarin.Forms.PancakeView
@@ -24,13 +23,11 @@ namespace Xamarin.Forms.PancakeView
         public Point Offset { get; set; }
     }
 
-    public class ShadowMarkup : IMarkupExtension<DropShadow>
+    public class ShadowMarkup : IMarkupExtension
     {
         public Color Color { get; set; }
         public Point Offset { get; set; }
 
-        public DropShadow ProvideValue(IServiceProvider serviceProvider) => new DropShadow { Color = Color, Offset = Offset };
-
-        object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider) => ProvideValue(serviceProvider);
+        public object ProvideValue(IServiceProvider serviceProvider) => new DropShadow { Color = Color, Offset = Offset };
     }
 }

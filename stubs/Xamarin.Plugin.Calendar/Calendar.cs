@@ -10,9 +10,9 @@ using Xamarin.Plugin.Calendar.Models;
 
 namespace Xamarin.Plugin.Calendar.Enums
 {
-    public enum DaysTitleMaxLength { None, OneChar, TwoChars, ThreeChars }
+    public enum DaysTitleMaxLength { TwoChars, ThreeChars }
 
-    public enum EventIndicatorType { BottomDot, TopDot, Background, BackgroundFull }
+    public enum EventIndicatorType { BottomDot, Background }
 }
 
 namespace Xamarin.Plugin.Calendar.Models
@@ -37,8 +37,6 @@ namespace Xamarin.Plugin.Calendar.Controls
             BindableProperty.Create(name, type, typeof(Calendar), defaultValue, mode, propertyChanged: (b, o, n) => ((Calendar)b).OnChanged(name, o, n));
 
         public static readonly BindableProperty ShownDateProperty = Create(nameof(ShownDate), typeof(DateTime), DateTime.Today);
-        public static readonly BindableProperty MonthProperty = Create(nameof(Month), typeof(int), DateTime.Today.Month);
-        public static readonly BindableProperty YearProperty = Create(nameof(Year), typeof(int), DateTime.Today.Year);
         public static readonly BindableProperty SelectedDateProperty = Create(nameof(SelectedDate), typeof(DateTime), DateTime.Today, BindingMode.TwoWay);
         public static readonly BindableProperty EventsProperty = Create(nameof(Events), typeof(EventCollection), null);
         public static readonly BindableProperty HeaderSectionTemplateProperty = Create(nameof(HeaderSectionTemplate), typeof(DataTemplate), null);
@@ -73,8 +71,8 @@ namespace Xamarin.Plugin.Calendar.Controls
         public ICommand PrevLayoutUnitCommand { get; }
         public ICommand NextLayoutUnitCommand { get; }
         public DateTime ShownDate { get => (DateTime)GetValue(ShownDateProperty); set => SetValue(ShownDateProperty, value); }
-        public int Month { get => (int)GetValue(MonthProperty); set => SetValue(MonthProperty, value); }
-        public int Year { get => (int)GetValue(YearProperty); set => SetValue(YearProperty, value); }
+        public int Month => ShownDate.Month;
+        public int Year => ShownDate.Year;
         public DateTime SelectedDate { get => (DateTime)GetValue(SelectedDateProperty); set => SetValue(SelectedDateProperty, value); }
         public EventCollection Events { get => (EventCollection)GetValue(EventsProperty); set => SetValue(EventsProperty, value); }
         public DataTemplate HeaderSectionTemplate { get => (DataTemplate)GetValue(HeaderSectionTemplateProperty); set => SetValue(HeaderSectionTemplateProperty, value); }
@@ -94,8 +92,8 @@ namespace Xamarin.Plugin.Calendar.Controls
             switch (name)
             {
                 case nameof(ShownDate):
-                    Month = ShownDate.Month;
-                    Year = ShownDate.Year;
+                    OnPropertyChanged(nameof(Month));
+                    OnPropertyChanged(nameof(Year));
                     break;
                 case nameof(Events):
                     if (oldValue is EventCollection oldEvents) oldEvents.Changed -= OnEventsChanged;
