@@ -21,6 +21,7 @@ namespace ZendeRia.Tests
         }
 
         static string Day(int days) => DateTime.Today.AddDays(days).ToString("MM/dd/yyyy");
+        static string Weekday(int days) => DateTime.Today.AddDays(days).DayOfWeek.ToString()[..3];
 
         [Fact]
         public void ShowsCourseWithSessionsAttachmentsPrerequisitesAndSchedule()
@@ -30,7 +31,7 @@ namespace ZendeRia.Tests
             Assert.Contains("Chiller Service\nHands-on chiller maintenance.", page);
             Assert.Contains("Carl Diaz\n09:00 AM EST to 05:00 PM EST\n100 Main St, Dallas, TX 75201, USA", page);
             Assert.Contains("] View Schedule\n[9] Enroll\nMaria Lopez", page);
-            Assert.EndsWith("Wed, Thu\n[10] View Schedule", page);
+            Assert.EndsWith($"{Weekday(20)}, {Weekday(21)}\n[10] View Schedule", page);
             phone.Tap("Service Manual");
             Assert.Contains("opened: https://cdn.example/docs/chiller-service-manual.pdf", phone.Screen);
             phone.Tap("Prerequisites");
