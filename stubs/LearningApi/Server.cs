@@ -458,7 +458,7 @@ namespace LearningApi
                 return new
                 {
                     myCourses = rows, totalCount = active.Count, dueSoonCount = Count(5), upComingCount = Count(6),
-                    onGoingCount = active.Count(e => e.Status == "InProgress"), newlyAssignedCount = active.Count(e => e.Approved),
+                    onGoingCount = active.Count(e => e.Status == "InProgress"), newlyAssignedCount = active.Count(e => e.Approved || e.Type == 3 && e.Status == "Enrolled"),
                     completedCount = active.Count(e => e.Status == "Completed"), cancelledCount = all.Count - active.Count, awardsLink = d.Settings.AwardsLink
                 };
             });

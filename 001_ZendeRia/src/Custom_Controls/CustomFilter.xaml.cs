@@ -39,6 +39,7 @@ namespace ZendeRia.Custom_Controls
             {
                 if (newVal is ObservableCollection<Filter> item)
                 {
+                    filters.OriginalItemsource.Clear();
                     if (item.Any())
                     {
                         foreach (var sliderItem in item)

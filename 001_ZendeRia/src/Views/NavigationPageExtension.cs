@@ -13,12 +13,12 @@ namespace ZendeRia.Views
             if(deviceService.RuntimePlatform == RuntimePlatform.iOS)
             {
                 BarBackgroundColor = Color.FromHex("#0C1365");
-                BarTextColor = Color.FromHex("#0f186f");
+                BarTextColor = Color.White;
             }
             else if(deviceService.RuntimePlatform == RuntimePlatform.Android)
             {
                 BarBackgroundColor = Color.FromHex("#0C1365");
-                BarTextColor = Color.FromHex("#0f186f");
+                BarTextColor = Color.White;
             }
         }
 

@@ -393,6 +393,7 @@ namespace ZendeRia.ViewModels.Dialogs
             try
             {
                 var sharedFilterService = CatalogFilterHelper.Instance;
+                isStartDateSelected = isEndDateSelected = false;
 
                 if (!string.IsNullOrEmpty(StartDate))
                 { 

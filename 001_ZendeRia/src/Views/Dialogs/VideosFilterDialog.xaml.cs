@@ -157,8 +157,10 @@ namespace ZendeRia.Views.Dialogs
             var businnessExpander = BusinnessSegmentExpander.OriginalItemsource.Any(x => x.IsChecked == true);
             var productExpander = ProductTypeExpander.OriginalItemsource.Any(x => x.IsChecked == true);
             var jobRole = JobTypeExpander.OriginalItemsource.Any(x => x.IsChecked == true);
+            var viewModel = BindingContext as VideosFilterDialogViewModel;
+            var searchTexts = !string.IsNullOrEmpty(viewModel?.ProductModelSearchText) || !string.IsNullOrEmpty(viewModel?.ErrorCodeSearchText);
 
-            if (categoryExpander || businnessExpander || productExpander || jobRole)
+            if (categoryExpander || businnessExpander || productExpander || jobRole || searchTexts)
             {
                 return true;
             }

@@ -248,7 +248,7 @@ namespace ZendeRia.Services
 
                 if (!string.IsNullOrEmpty(userEmailId))
                 {
-                    string url = $"{LearningApiUri}/ShoppingCart/ShoppingCartList?userEmail={userEmailId}";
+                    string url = $"{LearningApiUri}/ShoppingCart/ShoppingCartList?userEmail={Uri.EscapeDataString(userEmailId)}";
 
                     HttpResponseMessage result = await httpClient.GetAsync(url);
 
@@ -260,7 +260,7 @@ namespace ZendeRia.Services
                 }
                 else
                 {
-                    return null;
+                    return operationResult;
                 }
             }
             catch (Exception ex)
@@ -286,7 +286,7 @@ namespace ZendeRia.Services
 
                 StringContent content = JsonConversion.Serialize(cartIds);
 
-                string url = $"{LearningApiUri}/ShoppingCart/Delete?currentUserEmail={userEmailId}";
+                string url = $"{LearningApiUri}/ShoppingCart/Delete?currentUserEmail={Uri.EscapeDataString(userEmailId)}";
 
                 HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Delete, url);
 
@@ -322,7 +322,7 @@ namespace ZendeRia.Services
 
                 var userEmailId = AppConfig.UserProfile?.Email;
 
-                string url = $"{LearningApiUri}/ShoppingCart/SessionsWithSeatsInfo?userEmail={userEmailId}";
+                string url = $"{LearningApiUri}/ShoppingCart/SessionsWithSeatsInfo?userEmail={Uri.EscapeDataString(userEmailId)}";
 
                 HttpResponseMessage result = await httpClient.GetAsync(url);
 
@@ -458,7 +458,7 @@ namespace ZendeRia.Services
 
                 var userEmailId = AppConfig.UserInfo.Mail ;
 
-                string url = $"{LearningApiUri}/Course/UserBasicInfo?email={userEmailId}";
+                string url = $"{LearningApiUri}/Course/UserBasicInfo?email={Uri.EscapeDataString(userEmailId)}";
 
                 HttpResponseMessage result = await httpClient.GetAsync(url);
                 if (result.IsSuccessStatusCode)
@@ -977,7 +977,7 @@ namespace ZendeRia.Services
 
                 var parameters = new Dictionary<string, string>()
                 {
-                    {"deviceType", Device.Android }
+                    {"deviceType", Device.RuntimePlatform }
                 };
 
                 var content = new FormUrlEncodedContent(parameters).ReadAsStringAsync().Result;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Input;
 using ZendeRia.Utilities;
 using Xamarin.Forms;
@@ -89,9 +90,10 @@ namespace ZendeRia.Custom_Controls
         {
             get
             {
-                return (Position)GetValue(IconPositionProperty);
+                Enum.TryParse((string)GetValue(IconPositionProperty), out Position position);
+                return position;
             }
-            set { SetValue(IconPositionProperty, value); }
+            set { SetValue(IconPositionProperty, value.ToString()); }
         }
 
         public double ButtonHeight
@@ -219,6 +221,10 @@ namespace ZendeRia.Custom_Controls
             {
                 var view = (JALSANORButton)bindable;
                 if (oldVal == null && newVal == null) return;
+                foreach (var image in view.JALSANORButtonLayout.Children.OfType<Image>())
+                {
+                    image.Source = (string)newVal;
+                }
             });
 
         public static readonly BindableProperty IconPositionProperty =
@@ -233,6 +239,10 @@ namespace ZendeRia.Custom_Controls
                 {
                     Position position = Position.Left;
                     Enum.TryParse((string)newVal, out position);
+                    foreach (var oldImage in view.JALSANORButtonLayout.Children.OfType<Image>().ToList())
+                    {
+                        view.JALSANORButtonLayout.Children.Remove(oldImage);
+                    }
                     Image image = new Image();
                     image.HeightRequest = 15;
                     image.WidthRequest = 15;

@@ -257,7 +257,10 @@ namespace ZendeRia.ViewModels.Base
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 AppLogger.TrackException(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod()?.Name, ex);
+                IsSeatsAvailable = false;
+                await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
             }
             return IsSeatsAvailable;
         }
@@ -269,11 +272,11 @@ namespace ZendeRia.ViewModels.Base
             if (!response.Status)
             {
                 await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
-                AppConfig.CartCount = 0;
+                CartCount = AppConfig.CartCount = 0;
             }
             else if (response.Result.ShoppingCartModel == null)
             {
-                AppConfig.CartCount = 0;
+                CartCount = AppConfig.CartCount = 0;
             }
             else
             {

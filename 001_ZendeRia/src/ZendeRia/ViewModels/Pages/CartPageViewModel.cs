@@ -143,7 +143,8 @@ namespace ZendeRia.ViewModels.Pages
 
                 if (response.Result.ShoppingCartModel == null)
                 {
-                    CartItems = null;
+                    CartItems = new ObservableCollection<ShoppingCartModel>();
+                    CartCount = AppConfig.CartCount = 0;
                     return;
                 }
                 else
@@ -170,6 +171,7 @@ namespace ZendeRia.ViewModels.Pages
             catch (Exception ex)
             {
                 AppLogger.TrackException(GetType().Name, MethodBase.GetCurrentMethod()?.Name, ex);
+                await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
             }
         }
         public async Task GetTermsOfUseUrl()
@@ -268,6 +270,7 @@ namespace ZendeRia.ViewModels.Pages
 
         private bool CheckIsDigitalSession()
         {
+            IsFreeOfCharge = false;
             if (cartItems.Where(x => x.Session.Type == SessionType.Digital).ToList().Count == cartItems.Count)
             {
                 IsFreeOfCharge = true;
@@ -276,6 +279,7 @@ namespace ZendeRia.ViewModels.Pages
         }
         private bool CheckIsFreeOfCharge()
         {
+            IsDigitalSession = false;
             if (CartItems.Where(x => x.UnitPrice == decimal.Zero).ToList().Count == cartItems.Count)
             {
                 IsDigitalSession = true;
@@ -321,6 +325,7 @@ namespace ZendeRia.ViewModels.Pages
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 AppLogger.TrackException(GetType().Name, MethodBase.GetCurrentMethod()?.Name, ex);
             }
         }

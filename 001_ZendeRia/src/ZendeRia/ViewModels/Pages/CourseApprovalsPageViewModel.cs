@@ -283,7 +283,7 @@ namespace ZendeRia.ViewModels.Pages
                 var checkSessionExists = await restService.CheckSessionExitsInCart(approvalRequestDto);
                 var response = checkSessionExists.Result.FirstOrDefault();
 
-                if (response?.ShoppingCartId == 0 && !response.IsSuccess)
+                if (response == null || response.ShoppingCartId == 0 && !response.IsSuccess)
                 {
                     await RejectCourseApproval((int)courseApprovalsApproverRequest?.ApprovalRequestId);
                     return;
@@ -376,7 +376,11 @@ namespace ZendeRia.ViewModels.Pages
                     return;
                 }
                 GetPaymentDto(courseApprovalsApproverRequest);
-                await GetLearnersInformation(courseApprovalsApproverRequest.Email);
+                if (!await GetLearnersInformation(courseApprovalsApproverRequest.Email))
+                {
+                    await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
+                    return;
+                }
                 await ApproveFreeOfChargeAccount();
                 return;
             }
@@ -415,7 +419,7 @@ namespace ZendeRia.ViewModels.Pages
             }
         }
 
-        private async Task GetLearnersInformation(string email)
+        private async Task<bool> GetLearnersInformation(string email)
         {
             try
             {
@@ -455,11 +459,13 @@ namespace ZendeRia.ViewModels.Pages
                         paymentDto.DistributorData = distributorData;
                         paymentDto.UserEnrollmentData = enrollmentData;
                 }
+                return response.Status;
             }
             catch (Exception ex)
             {
                 AppLogger.TrackException(GetType().Name, MethodBase.GetCurrentMethod()?.Name, ex);
             }
+            return false;
         }
         private void GetPaymentDto(CourseApprovalsApproverRequest courseApprovalsApproverRequest)
         {
@@ -574,7 +580,7 @@ namespace ZendeRia.ViewModels.Pages
                 CourseApprovalDto courseApprovalDto = GetCourseApprovalRequest();
 
                 var approverRequestsResult = await restService.GetApproverCourseApprovalsList(courseApprovalDto);
-                if (approverRequestsResult.Result.Any() && approverRequestsResult.Status)
+                if (approverRequestsResult.Result?.Any() == true && approverRequestsResult.Status)
                 {
 
                     foreach (var item in approverRequestsResult.Result)

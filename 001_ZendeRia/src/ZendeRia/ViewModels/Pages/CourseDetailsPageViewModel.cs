@@ -174,6 +174,11 @@ namespace ZendeRia.ViewModels.Pages
 
                     await CheckIsManagerApprovalNeeded(sessionsModel);
                 }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
+                }
             }
             catch (Exception exception)
             {
@@ -330,6 +335,8 @@ namespace ZendeRia.ViewModels.Pages
             catch (Exception exception)
             {
                 AppLogger.TrackException(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod()?.Name, exception);
+                UserDialogs.Instance.HideLoading();
+                await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
             }
 
             return isSessionExists;
@@ -457,6 +464,10 @@ namespace ZendeRia.ViewModels.Pages
                 if (CourseDetails.IsFilterApplied)
                 {
                     Sessions.Clear();
+                    filteredFirstList?.Clear();
+                    filteredSecondList?.Clear();
+                    filteredThirdList?.Clear();
+                    filteredFourthList?.Clear();
 
                     var firstSelectedItemsList = CourseDetails.InstructorFilterList.Where(x => x.IsChecked);
                     var secondSelectedItemsList = CourseDetails.LocationFilterList.Where(x => x.IsChecked);
@@ -515,7 +526,7 @@ namespace ZendeRia.ViewModels.Pages
                             return;
                     }
 
-                    var newSessions = JsonConvert.DeserializeObject<List<SessionsModel>>(JsonConvert.SerializeObject(CourseDetails.Sessions));
+                    var newSessions = CourseDetails.Sessions.ToList();
 
                     if (filteredFirstList != null && filteredFirstList.Count > 0)
                         newSessions = newSessions.Intersect(filteredFirstList).ToList();
@@ -562,7 +573,7 @@ namespace ZendeRia.ViewModels.Pages
                             var courseId = parameters.GetValue<int>("CourseId");
                             jobTypesList = new List<string>();
 
-                            foreach (var job in AppConfig.UserProfile.JobTypes.ToList())
+                            foreach (var job in AppConfig.UserProfile.JobTypes ?? new List<UserJobType>())
                                 jobTypesList.Add(job.Name);
 
                             if (!jobTypesList.Any())
@@ -596,7 +607,7 @@ namespace ZendeRia.ViewModels.Pages
 
                                 Sessions = JsonConvert.DeserializeObject<ObservableCollection<SessionsModel>>(sessionsData);
 
-                                foreach (var session in Sessions)
+                                foreach (var session in Sessions.Concat(CourseDetails.Sessions))
                                 {
                                     session.CourseCreatedUserType = CourseDetails.CourseCreatedUserType;
 

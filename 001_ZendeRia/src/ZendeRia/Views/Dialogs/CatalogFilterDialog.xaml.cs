@@ -144,7 +144,10 @@ namespace ZendeRia.Views.Dialogs
 
         private bool validateIsFiltersSelected()
         {
-            return CourseExpander.OriginalItemsource.Any(x => x.IsChecked) ||
+            var viewModel = BindingContext as CatalogFilterDialogViewModel;
+            return !string.IsNullOrEmpty(viewModel?.StartDate) || !string.IsNullOrEmpty(viewModel?.EndDate) ||
+            !string.IsNullOrEmpty(viewModel?.ProductModelSearchText) || !string.IsNullOrEmpty(viewModel?.ErrorCodeSearchText) ||
+            CourseExpander.OriginalItemsource.Any(x => x.IsChecked) ||
             StatusExpander.OriginalItemsource.Any(x => x.IsChecked) ||
             LocationExpander.OriginalItemsource.Any(x => x.IsChecked) ||
             CategoryExpander.OriginalItemsource.Any(x => x.IsChecked) ||

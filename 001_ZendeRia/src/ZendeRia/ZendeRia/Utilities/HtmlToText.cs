@@ -33,7 +33,7 @@ namespace ZendeRia.Utilities
 
               , RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-            // Replace special characters like &, <, >, " etc.
+            // Replace special characters like &, " etc. (< and > only once the tags are removed)
 
             StringBuilder sbHTML = new StringBuilder(HTMLCode);
 
@@ -41,10 +41,10 @@ namespace ZendeRia.Utilities
 
             // most common. You can add new characters in this arrays if needed
 
-            string[] OldWords = {"&nbsp;", "&amp;", "&quot;", "&lt;",
+            string[] OldWords = {"&nbsp;", "&amp;", "&quot;",
 
-   "&gt;", "&reg;", "&copy;", "&bull;", "&trade;","&#39;"};
-            string[] NewWords = { " ", "&", "\"", "<", ">", "®", "©", "•", "™", "'" };
+   "&reg;", "&copy;", "&bull;", "&trade;","&#39;"};
+            string[] NewWords = { " ", "&", "\"", "®", "©", "•", "™", "'" };
             for (int i = 0; i < OldWords.Length; i++)
             {
 
@@ -60,11 +60,11 @@ namespace ZendeRia.Utilities
 
             sbHTML.Replace("<p ", "\n<p ");
 
-            // Finally, remove all HTML tags and return plain text
+            // Finally, remove all HTML tags, turn &lt; and &gt; into < and >, and return plain text
 
             return System.Text.RegularExpressions.Regex.Replace(
 
-              sbHTML.ToString(), "<[^>]*>", "");
+              sbHTML.ToString(), "<[^>]*>", "").Replace("&lt;", "<").Replace("&gt;", ">");
 
         }
     }

@@ -260,11 +260,10 @@ namespace ZendeRia.Models.CourseDetails
         {
             get
             {
-                if (Start_Date == null)
+                if (!DateTime.TryParse(Start_Date, out var startDate))
                 {
                     return "-";
                 }
-                var startDate = Convert.ToDateTime(Start_Date);
                 return startDate.ToString("dd") + "\n" + startDate.ToString("MMM") + "\n" + startDate.ToString("yyyy");
             }
         }
@@ -273,11 +272,10 @@ namespace ZendeRia.Models.CourseDetails
         {
             get
             {
-                if (End_Date == null)
+                if (!DateTime.TryParse(End_Date, out var endDate))
                 {
                     return "-";
                 }
-                var endDate = Convert.ToDateTime(End_Date);
                 return endDate.ToString("dd") + "\n" + endDate.ToString("MMM") + "\n" + endDate.ToString("yyyy");
             }
         }
@@ -286,11 +284,11 @@ namespace ZendeRia.Models.CourseDetails
         {
             get
             {
-                if (Start_Date == null)
+                if (!DateTime.TryParse(Start_Date, out var startDate))
                 {
                     return string.Empty;
                 }
-                return Convert.ToDateTime(Start_Date).ToString("MM/dd/yyyy");
+                return startDate.ToString("MM/dd/yyyy");
             }
         }
 
@@ -298,11 +296,11 @@ namespace ZendeRia.Models.CourseDetails
         {
             get
             {
-                if (End_Date == null)
+                if (!DateTime.TryParse(End_Date, out var endDate))
                 {
                     return string.Empty;
                 }
-                return Convert.ToDateTime(End_Date).ToString("MM/dd/yyyy");
+                return endDate.ToString("MM/dd/yyyy");
             }
         }
 

@@ -714,8 +714,8 @@ namespace ZendeRia.ViewModels.Pages
                     VideoType = "All",
                     IsFavourite = false,
                     IsWatched = false,
-                    JobRoleIds = AppConfig.UserProfile?.JobTypes.Select(x => x.Id).ToList(),
-                    BusinessSegmentIds = AppConfig.UserProfile?.BusinessTypes.Select(x => x.BusinessSegmentId).ToList()
+                    JobRoleIds = AppConfig.UserProfile?.JobTypes?.Select(x => x.Id).ToList(),
+                    BusinessSegmentIds = AppConfig.UserProfile?.BusinessTypes?.Select(x => x.BusinessSegmentId).ToList()
                 };
                 var videos = await restService.GetRecommendedVideos(videoDTO);
                 if (videos.Result != null && videos.Result.Count > 0)
@@ -743,7 +743,7 @@ namespace ZendeRia.ViewModels.Pages
                     IsMobileApp = true,
                     UserAADId = Guid.Parse(AppConfig.UserProfile.ObjectId),
                     UserType = AppConfig.UserProfile.UserType.ToJalsanorUserType().ToString(),
-                    JobTypes = AppConfig.UserProfile.JobTypes.Select(x => x.Name).ToList()
+                    JobTypes = AppConfig.UserProfile.JobTypes?.Select(x => x.Name).ToList()
                 };
 
                 var response = await restService.GetMyCourses(myCoursesDTO);
@@ -765,7 +765,7 @@ namespace ZendeRia.ViewModels.Pages
 
                     FilterMyCourses(selectedItem);
                 }
-                IsMyCoursesListEmptyView = response.Result == null;
+                IsMyCoursesListEmptyView = response.Result == null || MyCoursesList?.Count == 0;
             }
             catch (Exception ex)
             {
@@ -895,7 +895,7 @@ namespace ZendeRia.ViewModels.Pages
                 else if (selectedStatus == "NewlyAssigned")
                 {
 
-                    myCourses = myCoursesWithoutCancelled?.Where(x => !x.IsApproved ? x.IsApproved && x.EnrollmentType == EnrollmentType.BulkUpload ? x.SessionCompletionStatus != SessionCompletionStatus.InProgress.ToString() && x.SessionCompletionStatus != SessionCompletionStatus.Completed.ToString() : false : true).ToList();
+                    myCourses = myCoursesWithoutCancelled?.Where(x => !x.IsApproved ? x.EnrollmentType == EnrollmentType.BulkUpload ? x.SessionCompletionStatus != SessionCompletionStatus.InProgress.ToString() && x.SessionCompletionStatus != SessionCompletionStatus.Completed.ToString() : false : true).ToList();
                 }
                 else if (selectedStatus == "Cancelled")
                 {
@@ -910,13 +910,13 @@ namespace ZendeRia.ViewModels.Pages
                     }
                     IsMyCoursesFilterApplied = false;
                 }
+                FilteredMyCourses = myCourses;
                 if (myCourses.Any())
                 {
                     foreach (var course in myCourses)
                     {
                         MyCoursesList.Add(course);
                     }
-                    FilteredMyCourses = myCourses;
                 }
                 RegisteredCoursesCount = MyCoursesList.Count;
                 IsMyCoursesListEmptyView = MyCoursesList.Count == 0 || MyCoursesList == null;
@@ -1139,7 +1139,7 @@ namespace ZendeRia.ViewModels.Pages
                     if (!CatalogFilterHelper.Instance.IsFilterApplied)
                     {
                         CatalogCourses.Clear();
-                        foreach (var item in CatalogCoursesBackup)
+                        foreach (var item in CatalogCoursesBackup ?? new List<Course>())
                         {
                             CatalogCourses.Add(item);
                         }

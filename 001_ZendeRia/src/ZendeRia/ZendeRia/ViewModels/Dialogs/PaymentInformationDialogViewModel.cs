@@ -128,7 +128,9 @@ namespace ZendeRia.ViewModels.Dialogs
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 AppLogger.TrackException(GetType().Name, MethodInfo.GetCurrentMethod()?.Name, ex);
+                await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
             }
         }
 

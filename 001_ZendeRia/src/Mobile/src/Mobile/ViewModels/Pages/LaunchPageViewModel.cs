@@ -61,6 +61,7 @@ namespace ZendeRia.ViewModels.Pages
             catch (Exception ex)
             {
                 AppLogger.TrackException(GetType().Name, MethodBase.GetCurrentMethod()?.Name, ex);
+                ShowLoginFailedDialog();
             }
             finally
             {

@@ -244,7 +244,7 @@ namespace ZendeRia.ViewModels.Pages
                     Title = x.Name,
                     Id = x.Id
                 });
-                catalogFilterHelper.VideosSelectedCategories = categories.ToList();
+                catalogFilterHelper.VideosSelectedCategories = categories?.ToList() ?? new List<Filter>();
                 var businesesSegments = videosFilterData.BusinessSegments?.Select(x =>
                     new Filter()
                     {
@@ -252,15 +252,15 @@ namespace ZendeRia.ViewModels.Pages
                         Id = x.Id
                     }).ToList().Distinct(new DistinctListComparer());
 
-                catalogFilterHelper.VideosSelectedBusinessSegments = businesesSegments.ToList();
+                catalogFilterHelper.VideosSelectedBusinessSegments = businesesSegments?.ToList() ?? new List<Filter>();
 
                 var jobRoles = videosFilterData.Roles?.Select(x =>
                     new Filter()
                     {
                         Title = x.Name,
-                        Id = x.Id.Value
+                        Id = x.Id.GetValueOrDefault()
                     }).ToList().Distinct(new DistinctListComparer());
-                catalogFilterHelper.VideosSelectedJobRoles = jobRoles.ToList();
+                catalogFilterHelper.VideosSelectedJobRoles = jobRoles?.ToList() ?? new List<Filter>();
 
                 var productTypes = videosFilterData.ProductTypes?.Select(x =>
                     new Filter()
@@ -268,7 +268,7 @@ namespace ZendeRia.ViewModels.Pages
                         Title = x.Name,
                         Id = x.Id
                     }).ToList().Distinct(new DistinctListComparer());
-                catalogFilterHelper.VideosSelectedProductTypes = productTypes.ToList();
+                catalogFilterHelper.VideosSelectedProductTypes = productTypes?.ToList() ?? new List<Filter>();
             }
             catch (Exception ex)
             {

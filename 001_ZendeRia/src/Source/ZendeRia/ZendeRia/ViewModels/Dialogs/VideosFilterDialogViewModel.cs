@@ -318,6 +318,7 @@ namespace ZendeRia.ViewModels.Dialogs
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 AppLogger.TrackException(this.GetType().Name, MethodBase.GetCurrentMethod()?.Name, ex);
                 return null;
             }

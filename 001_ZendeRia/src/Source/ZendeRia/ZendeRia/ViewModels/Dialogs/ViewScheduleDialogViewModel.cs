@@ -169,11 +169,19 @@ namespace ZendeRia.ViewModels.Dialogs
             }
         }
 
-        private void ExecuteJoinMeetingCommand()
+        private async void ExecuteJoinMeetingCommand()
         {
             if (!string.IsNullOrEmpty(MeetingUrl))
             {
-                Launcher.OpenAsync(MeetingUrl);
+                try
+                {
+                    await Launcher.OpenAsync(MeetingUrl);
+                }
+                catch (Exception ex)
+                {
+                    AppLogger.TrackException(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex);
+                    await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Unable_to_open_the_link, AppResource.Ok);
+                }
             }
             else
             {
@@ -189,9 +197,13 @@ namespace ZendeRia.ViewModels.Dialogs
             {
                 if (SessionScheduleList != null)
                 {
+                    Events.Clear();
                     foreach (var item in SessionScheduleList)
                     {
-                        Events.Add(item.StartDate, new List<ViewScheduleModel> { item });
+                        if (Events.TryGetValue(item.StartDate, out var sameStart))
+                            ((List<ViewScheduleModel>)sameStart).Add(item);
+                        else
+                            Events.Add(item.StartDate, new List<ViewScheduleModel> { item });
                     }
 
                     if (SessionScheduleList.Count > 0)
