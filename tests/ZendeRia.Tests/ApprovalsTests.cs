@@ -89,6 +89,20 @@ namespace ZendeRia.Tests
         }
 
         [Fact]
+        public async Task ApprovingARequesterWithoutAProfileStopsWithAnError()
+        {
+            await using var server = await LearningApi.Server.StartAsync(0);
+            AppFixture.Post(server, "Course/SaveApprovalRequest", "{\"email\":\"greg.hall@corp.example\",\"sessionId\":1041}");
+            using var approver = OpenApprovals(AppFixture.Learner, server.Urls.First());
+            approver.Tap("Your Approval Requests 3");
+            approver.WaitFor("Reject\n");
+            TapLast(approver, "Approve");
+            Assert.Contains("Some Error Occured", approver.WaitFor("-- dialog: Warning"));
+            approver.Tap("Ok");
+            Assert.DoesNotContain("Order Number", approver.Screen);
+        }
+
+        [Fact]
         public void StatusBoxesFilterAndApproversOpen()
         {
             using var phone = OpenApprovals(Requester);

@@ -77,6 +77,40 @@ namespace ZendeRia.Tests
         }
 
         [Fact]
+        public void PaidCartGoesToPaymentAfterAFreeCheckoutWasRefused()
+        {
+            using var server = ServerWithCart(1081);
+            using var phone = OpenCart(server);
+            phone.WaitFor("Shopping Cart (1)");
+            AppFixture.Post(server, "ShoppingCart/Add", $"{{\"addedBy\":\"{AppFixture.Learner}\",\"sessionId\":1021}}");
+            phone.Tap("[ ]");
+            phone.Tap("Check out");
+            phone.WaitFor("Some Error Occured");
+            phone.Tap("Ok");
+            phone.Tap("(Delete.png)");
+            phone.WaitFor("Are you sure you want to delete the item?");
+            phone.Tap("Yes");
+            phone.WaitFor("Chiller Service - Dallas");
+            phone.Tap("Check out");
+            Assert.Contains("Amount To Be Paid\n$150", phone.WaitFor("== PaymentInformationDialog =="));
+        }
+
+        [Fact]
+        public void CheckoutStopsWithAnErrorWhenTheSeatCheckFails()
+        {
+            using var server = ServerWithCart(1021);
+            using var phone = OpenCart(server);
+            phone.WaitFor("Shopping Cart (1)");
+            phone.Tap("[ ]");
+            server.StopAsync().GetAwaiter().GetResult();
+            phone.Tap("Check out");
+            var screen = phone.WaitFor("Some Error Occured");
+            Assert.DoesNotContain("loading:", screen);
+            phone.Tap("Ok");
+            Assert.StartsWith("== CartPage ==", phone.Screen);
+        }
+
+        [Fact]
         public void CheckoutWantsTheTermsAndDeletingTheLastItemEmptiesTheCart()
         {
             using var server = ServerWithCart(1021);

@@ -1,4 +1,5 @@
 // Tests: the Catalog tab (list, search, filter) and the catalog filter's validations.
+using System.Text.RegularExpressions;
 using Xunit;
 using ZendeRia.Host;
 
@@ -79,6 +80,22 @@ namespace ZendeRia.Tests
             phone.Tap("Model");
             phone.Type("Enter Product Model", "ab");
             Alert(phone, "Model Number invalid!");
+        }
+
+        [Fact]
+        public void FilterListsKeepEachItemOnceAfterTheCalendarIsCancelled()
+        {
+            using var phone = OpenCatalog();
+            phone.Tap("Filter.png");
+            phone.Tap("Course Type");
+            phone.Tap("Date");
+            phone.Tap("MMM dd");
+            phone.WaitFor("== CalendarDialog ==");
+            phone.Tap("Cancel");
+            phone.WaitFor("== CatalogFilterDialog ==");
+            phone.Type("Search by", "i");
+            phone.Tap("Clear");
+            Assert.Single(Regex.Matches(phone.Screen, @"\[ \] Digital"));
         }
     }
 }

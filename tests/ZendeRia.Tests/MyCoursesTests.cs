@@ -50,6 +50,19 @@ namespace ZendeRia.Tests
         }
 
         [Fact]
+        public void NewlyAssignedListsABulkAssignedCourseNotYetStarted()
+        {
+            using var phone = app.SignIn("ben.cole@corp.example");
+            MyCourses(phone);
+            phone.Tap("(Filter.png)");
+            phone.WaitFor("== MyCoursesFilterDialog ==");
+            phone.Tap("Newly enrolled courses");
+            var list = phone.WaitFor("Showing Results of 1 items");
+            Assert.Contains("Customer Care - Live", list);
+            Assert.DoesNotContain("Safety Basics", list);
+        }
+
+        [Fact]
         public void HomeTilesOpenMyCoursesWithTheirFilter()
         {
             using var phone = SignIn();
