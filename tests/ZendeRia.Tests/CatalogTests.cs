@@ -1,4 +1,5 @@
 // Tests: the Catalog tab (list, search, filter) and the catalog filter's validations.
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using ZendeRia.Host;
@@ -11,9 +12,9 @@ namespace ZendeRia.Tests
         readonly AppFixture app;
         public CatalogTests(AppFixture app) => this.app = app;
 
-        Phone OpenCatalog()
+        Phone OpenCatalog(string url = null)
         {
-            var phone = app.SignIn();
+            var phone = app.SignIn(url: url);
             phone.Tap("Catalog");
             phone.WaitFor("Course Catalog");
             return phone;
@@ -80,6 +81,19 @@ namespace ZendeRia.Tests
             phone.Tap("Model");
             phone.Type("Enter Product Model", "ab");
             Alert(phone, "Model Number invalid!");
+        }
+
+        [Fact]
+        public void FilterThatCannotReachTheServerStaysOpenWithAnError()
+        {
+            using var server = LearningApi.Server.StartAsync(0).GetAwaiter().GetResult();
+            using var phone = OpenCatalog(server.Urls.First());
+            phone.Tap("Filter.png");
+            phone.Tap("Course Type");
+            phone.Tap("Digital");
+            server.StopAsync().GetAwaiter().GetResult();
+            phone.Tap("Apply Filter");
+            Assert.Contains("== CatalogFilterDialog ==", phone.WaitFor("Some Error Occured"));
         }
 
         [Fact]

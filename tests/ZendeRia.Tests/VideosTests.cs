@@ -64,6 +64,21 @@ namespace ZendeRia.Tests
         }
 
         [Fact]
+        public void FilterThatCannotReachTheServerStaysOpenWithAnError()
+        {
+            using var server = LearningApi.Server.StartAsync(0).GetAwaiter().GetResult();
+            using var phone = OpenVideos(server.Urls.First());
+            phone.Tap("(Filter.png)");
+            phone.WaitFor("== VideosFilterDialog ==");
+            phone.Tap("Category");
+            phone.WaitFor("Safety");
+            phone.Tap("Safety");
+            server.StopAsync().GetAwaiter().GetResult();
+            phone.Tap("Apply Filter");
+            Assert.Contains("== VideosFilterDialog ==", phone.WaitFor("Some Error Occured"));
+        }
+
+        [Fact]
         public void OpeningAVideoAddsItToWatchHistory()
         {
             using var server = LearningApi.Server.StartAsync(0).GetAwaiter().GetResult();

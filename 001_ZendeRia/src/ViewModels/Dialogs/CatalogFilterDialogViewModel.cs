@@ -457,6 +457,12 @@ namespace ZendeRia.ViewModels.Dialogs
 
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
 
+                if (!courseData.Status)
+                {
+                    await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
+                    return null;
+                }
+
                 //fill filter values in shared context
                 sharedFilterService.SelectedStartDate = StartDate;
 

@@ -314,6 +314,11 @@ namespace ZendeRia.ViewModels.Dialogs
                 UserDialogs.Instance.ShowLoading(AppResource.Loading);
                 var result = await restService.GetAllVideos(videoDTO);
                 UserDialogs.Instance.HideLoading();
+                if (!result.Status)
+                {
+                    await UserDialogs.Instance.AlertAsync(AppResource.Some_Error_Occured, AppResource.Warning, AppResource.Ok);
+                    return null;
+                }
                 return result;
             }
             catch (Exception ex)
