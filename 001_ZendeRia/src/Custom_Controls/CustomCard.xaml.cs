@@ -30,22 +30,22 @@ namespace ZendeRia.Custom_Controls
 
         static void CommandUpdated(object sender, object oldValue, object newValue)
         {
-            if (sender is CustomCard button)
+            if (sender is CustomCard card)
             {
                 if (newValue is ICommand command)
                 {
-                    button.Command = command;
+                    card.Command = command;
                 }
             }
         }
 
         static void CommandParameterUpdated(object sender, object oldValue, object newValue)
         {
-            if (sender is CustomCard button)
+            if (sender is CustomCard card)
             {
                 if (newValue != null)
                 {
-                    button.CommandParameter = newValue;
+                    card.CommandParameter = newValue;
                 }
             }
         }

@@ -47,13 +47,13 @@ namespace ZendeRia.Custom_Controls
 
         private static void CommandUpdated(object sender, object oldValue, object newValue)
         {
-            var radionButton = sender as CustomImageAndTextTile;
-            if (radionButton != null)
+            var tile = sender as CustomImageAndTextTile;
+            if (tile != null)
             {
                 var command = newValue as System.Windows.Input.ICommand;
                 if (command != null)
                 {
-                    radionButton.Command = command;
+                    tile.Command = command;
 
                 }
             }
@@ -61,10 +61,10 @@ namespace ZendeRia.Custom_Controls
 
         private static void CommandParameterUpdated(object sender, object oldValue, object newValue)
         {
-            var radionButton = sender as CustomImageAndTextTile;
-            if (radionButton != null && newValue != null)
+            var tile = sender as CustomImageAndTextTile;
+            if (tile != null && newValue != null)
             {
-                radionButton.CommandParameter = newValue;
+                tile.CommandParameter = newValue;
             }
         }
 

@@ -64,21 +64,21 @@ namespace ZendeRia.Custom_Controls
 
         private static void CommandUpdated(object sender, object oldValue, object newValue)
         {
-            if (sender is CustomVideoTile selColumn)
+            if (sender is CustomVideoTile tile)
             {
                 if (newValue is ICommand)
                 {
-                    selColumn.Command = (ICommand)newValue;
+                    tile.Command = (ICommand)newValue;
                 }
             }
         }
 
         private static void CommandParameterUpdated(object sender, object oldValue, object newValue)
         {
-            if (sender is CustomVideoTile selColumn)
+            if (sender is CustomVideoTile tile)
             {
                 if (newValue != null)
-                    selColumn.CommandParameter = newValue;
+                    tile.CommandParameter = newValue;
             }
         }
 
@@ -96,11 +96,11 @@ namespace ZendeRia.Custom_Controls
             {
                 if (this.GestureRecognizers.Count > 0)
                 {
-                    TapGestureRecognizer gridGesture = this.GestureRecognizers[0] as TapGestureRecognizer;
+                    TapGestureRecognizer tapGestureRecognizer = this.GestureRecognizers[0] as TapGestureRecognizer;
 
-                    if (gridGesture != null)
+                    if (tapGestureRecognizer != null)
                     {
-                        gridGesture.Tapped -= TapGestureRecognizer_Tapped;
+                        tapGestureRecognizer.Tapped -= TapGestureRecognizer_Tapped;
                     }
 
                     this.GestureRecognizers.Clear();
