@@ -3,9 +3,7 @@ using ZendeRia.Models.Classes.MockData;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
-using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Custom_Controls
@@ -31,20 +29,20 @@ namespace ZendeRia.Custom_Controls
         }
         public static readonly BindableProperty ItemSourceProperty = BindableProperty.Create(nameof(ItemSource), typeof(ObservableCollection<Filter>), typeof(CustomFilter), propertyChanged: (bindable, oldVal, newVal) =>
         {
-            var filters = bindable as CustomFilter;
+            var customFilter = bindable as CustomFilter;
             if (oldVal == null && newVal == null)
                 return;
 
             if (newVal != null)
             {
-                if (newVal is ObservableCollection<Filter> item)
+                if (newVal is ObservableCollection<Filter> items)
                 {
-                    filters.OriginalItemsource.Clear();
-                    if (item.Any())
+                    customFilter.OriginalItemsource.Clear();
+                    if (items.Any())
                     {
-                        foreach (var sliderItem in item)
+                        foreach (var filter in items)
                         {
-                            filters.OriginalItemsource.Add(sliderItem);
+                            customFilter.OriginalItemsource.Add(filter);
                         }
                     }
                 }
