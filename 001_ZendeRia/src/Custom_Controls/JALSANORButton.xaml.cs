@@ -121,7 +121,7 @@ namespace ZendeRia.Custom_Controls
         {
             get
             {
-                return (object)GetValue(CommandParameterProperty);
+                return GetValue(CommandParameterProperty);
             }
             set
             {
