@@ -1,22 +1,17 @@
 using Prism;
 using Prism.Ioc;
-using ZendeRia.ViewModels;
 using ZendeRia.Views;
 using Prism.DryIoc;
-using Prism.Navigation;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Prism.Plugin.Popups;
 using ZendeRia.Views.Pages;
 using ZendeRia.ViewModels.Pages;
-using Xamarin.Essentials;
 using ZendeRia.Services;
 using ZendeRia.Services.Interfaces;
 using ZendeRia.Views.Dialogs;
 using ZendeRia.ViewModels.Dialogs;
-using Prism.Ioc;
-using Prism;
 
 namespace ZendeRia
 {

@@ -1,4 +1,3 @@
-using ZendeRia.Resources;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

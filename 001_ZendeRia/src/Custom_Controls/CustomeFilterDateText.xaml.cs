@@ -1,6 +1,3 @@
-using Plugin.InputKit.Shared.Controls;
-using Xamarin.CommunityToolkit.Converters;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
