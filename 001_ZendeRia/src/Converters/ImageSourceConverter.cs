@@ -21,8 +21,7 @@ namespace ZendeRia.Converters
 
             try
             {
-                var urlSource = (string) value;
-                return GetImageStreamFromUrl(urlSource);
+                return GetImageStreamFromUrl((string)value);
             }
 
             catch (Exception ex)
@@ -46,9 +45,7 @@ namespace ZendeRia.Converters
                     url = "https://" + url.Substring("http://".Length);
                 }
                 var byteArray = webClient.DownloadData(url);
-                var imageSource = ImageSource.FromStream(() => new MemoryStream(byteArray));
-
-                return imageSource;
+                return ImageSource.FromStream(() => new MemoryStream(byteArray));
             }
             catch
             {
