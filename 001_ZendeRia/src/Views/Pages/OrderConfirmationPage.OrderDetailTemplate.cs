@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Pages
 {
-    [XamlFilePath("Views/Pages/OrderConfirmationPage.xaml")]
     public partial class OrderConfirmationPage : global::Xamarin.Forms.ContentPage
     {
         private sealed class OrderDetailTemplate
