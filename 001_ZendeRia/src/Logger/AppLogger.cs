@@ -41,9 +41,9 @@ namespace ZendeRia.Logger
                 properties = new Dictionary<string, string>();
             }
 
-            properties.Add("CurrentTime", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
-            properties.Add("DeviceId", " ");
-            properties.Add("DeviceInfo", $"{DeviceInfo.Model} - {DeviceInfo.Version}");
+            properties.Add(AppLoggerKeys.CurrentTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
+            properties.Add(AppLoggerKeys.DeviceId, " ");
+            properties.Add(AppLoggerKeys.DeviceInfo, $"{DeviceInfo.Model} - {DeviceInfo.Version}");
 
             Analytics.TrackEvent($"{className}.{methodName}", properties);
         }
@@ -51,16 +51,16 @@ namespace ZendeRia.Logger
         public static void TrackException(string className, string methodName, Exception exception)
         {
             var errorProperties = new Dictionary<string, string>();
-            errorProperties.Add("CurrentTime", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
-            errorProperties.Add("DeviceId", " ");
-            errorProperties.Add("DeviceInfo", $"{DeviceInfo.Model} - {DeviceInfo.Version}");
-            errorProperties.Add("Class Name", className);
-            errorProperties.Add("Method Name", methodName);
+            errorProperties.Add(AppLoggerKeys.CurrentTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
+            errorProperties.Add(AppLoggerKeys.DeviceId, " ");
+            errorProperties.Add(AppLoggerKeys.DeviceInfo, $"{DeviceInfo.Model} - {DeviceInfo.Version}");
+            errorProperties.Add(AppLoggerKeys.ClassName, className);
+            errorProperties.Add(AppLoggerKeys.MethodName, methodName);
             if (AppConfig.UserProfile != null)
             {
                 if (AppConfig.UserProfile.FirstName != null || AppConfig.UserProfile.LastName != null)
                 {
-                    errorProperties.Add("User Name", AppConfig.UserProfile.FirstName + " " + AppConfig.UserProfile.LastName);
+                    errorProperties.Add(AppLoggerKeys.UserName, AppConfig.UserProfile.FirstName + " " + AppConfig.UserProfile.LastName);
                 }
             }
 
