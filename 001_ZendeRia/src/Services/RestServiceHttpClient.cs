@@ -1,5 +1,4 @@
 using System.Net.Http;
-using System.Net.Http.Headers;
 namespace ZendeRia.Services
 {
     public sealed class RestServiceHttpClient

@@ -1,5 +1,4 @@
 using ZendeRia.Resources;
-using ZendeRia.Utilities;
 
 using Newtonsoft.Json;
 

@@ -1,6 +1,5 @@
 using ZendeRia.Resources;
 using Newtonsoft.Json;
-using System;
 using System.Collections.Generic;
 
 namespace ZendeRia.Models.CourseApprovals

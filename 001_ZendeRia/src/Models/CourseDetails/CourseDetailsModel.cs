@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Prism.Mvvm;
 
 using System.Collections.Generic;
-using System.ComponentModel;
 
 namespace ZendeRia.Models.CourseDetails
 {

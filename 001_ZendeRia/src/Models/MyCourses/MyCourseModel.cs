@@ -1,6 +1,5 @@
 using ZendeRia.Resources;
 using ZendeRia.Utilities;
-using ZendeRia.Utilities.Extensions;
 using Newtonsoft.Json;
 using Prism.Mvvm;
 

@@ -1,7 +1,4 @@
-using ZendeRia.Utilities;
-using ZendeRia.Utilities.Extensions;
 using Newtonsoft.Json;
-using Prism.Mvvm;
 using System.Collections.Generic;
 
 namespace ZendeRia.Models.MyCourses

@@ -1,4 +1,3 @@
-using ZendeRia.Resources;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using ZendeRia.Utilities;
 using Newtonsoft.Json;
 using System;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZendeRia.Utilities;
 using JsonProperty = Newtonsoft.Json.JsonPropertyAttribute;
 
 namespace ZendeRia.Models.Videos

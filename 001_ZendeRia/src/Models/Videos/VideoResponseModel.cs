@@ -1,6 +1,5 @@
 using ZendeRia.Utilities;
 using Newtonsoft.Json;
-using System;
 
 namespace ZendeRia.Models.Videos
 {

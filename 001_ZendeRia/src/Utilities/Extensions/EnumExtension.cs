@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.ComponentModel;
 
 namespace ZendeRia.Utilities.Extensions

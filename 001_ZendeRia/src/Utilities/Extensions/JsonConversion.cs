@@ -1,4 +1,3 @@
-using System;
 using System.Text;
 using System.Net.Http;
 using System.Threading.Tasks;
