@@ -174,25 +174,25 @@ namespace ZendeRia.Models.CourseDetails
             {
                 if (!string.IsNullOrEmpty(Start_Date))
                 {
-                    var isDateTime = DateTimeOffset.TryParse(Start_Date, out var StartDateTime);
+                    var isDateTime = DateTimeOffset.TryParse(Start_Date, out var startDateTime);
                  
                     if (isDateTime)
                     {
-                        var StartDate = StartDateTime.ToString("hh:mm tt");
-                        var EndDate = string.Empty;
+                        var startTime = startDateTime.ToString("hh:mm tt");
+                        var endTime = string.Empty;
 
                         if (!string.IsNullOrEmpty(End_Date))
                         {
-                            var isEndDate = DateTimeOffset.TryParse(End_Date, out var EndDateTime);
+                            var isEndDate = DateTimeOffset.TryParse(End_Date, out var endDateTime);
 
                             if (isEndDate)
                             {
-                                EndDate = EndDateTime.ToString("hh:mm tt");
-                                return StartDate + " EST" + " to " + EndDate + " EST";
+                                endTime = endDateTime.ToString("hh:mm tt");
+                                return startTime + " EST" + " to " + endTime + " EST";
                             }
                         }
 
-                        return StartDate + " EST";
+                        return startTime + " EST";
                     }
                 }
 
@@ -350,8 +350,7 @@ namespace ZendeRia.Models.CourseDetails
         {
             get
             {
-                int availableSeats = MaxSeats.HasValue ? MaxSeats.Value - RegistrationCount : 0;
-                SeatsAvailableCount = availableSeats;
+                SeatsAvailableCount = MaxSeats.HasValue ? MaxSeats.Value - RegistrationCount : 0;
                 if (SeatsAvailableCount > 0)
                     return $"{SeatsAvailableCount} {AppResource.Seats_Available}";
                 else
