@@ -20,8 +20,7 @@ namespace ZendeRia.Services
 
             if (responseMessage != null && responseMessage.IsSuccessStatusCode)
             {
-                var content = await responseMessage.Content.ReadAsStringAsync();
-                var userInfo = content;
+                var userInfo = await responseMessage.Content.ReadAsStringAsync();
 
                 //Saving User Info
                 AppConfig.UserInfo = JsonConvert.DeserializeObject<UserInfo>(userInfo, JsonConfig.Settings);
