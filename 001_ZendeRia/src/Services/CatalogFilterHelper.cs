@@ -6,14 +6,14 @@ namespace ZendeRia.Services
 {
     public sealed class CatalogFilterHelper
     {
-        private static readonly object lock1 = new object();
+        private static readonly object instanceLock = new object();
         private static CatalogFilterHelper instance = null;
 
         public static CatalogFilterHelper Instance
         {
             get
             {
-                lock (lock1)
+                lock (instanceLock)
                 {
                     if (instance == null)
                     {

@@ -3,7 +3,7 @@ namespace ZendeRia.Services
 {
     public sealed class RestServiceHttpClient
     {
-        private static readonly object lock1 = new object();
+        private static readonly object instanceLock = new object();
         public HttpClient httpClient = new HttpClient();
 
         private static RestServiceHttpClient instance = null;
@@ -12,7 +12,7 @@ namespace ZendeRia.Services
         {
             get
             {
-                lock (lock1)
+                lock (instanceLock)
                 {
                     if (instance == null)
                     {
