@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZendeRia.Utilities;
-using JsonProperty = Newtonsoft.Json.JsonPropertyAttribute;
+using Newtonsoft.Json;
 
 namespace ZendeRia.Models.ShoppingCart
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using JsonProperty = Newtonsoft.Json.JsonPropertyAttribute;
+using Newtonsoft.Json;
 
 namespace ZendeRia.Models.Videos
 {

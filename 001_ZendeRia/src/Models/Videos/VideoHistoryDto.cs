@@ -1,5 +1,5 @@
 using System;
-using JsonProperty = Newtonsoft.Json.JsonPropertyAttribute;
+using Newtonsoft.Json;
 namespace ZendeRia.Models.Videos
 {
     public class VideoHistoryDto
