@@ -1,4 +1,3 @@
-using ZendeRia.Resources;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms.Xaml;
 

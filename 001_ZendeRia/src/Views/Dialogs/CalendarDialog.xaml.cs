@@ -1,8 +1,4 @@
-using ZendeRia.ViewModels.Dialogs;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using System;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Dialogs

@@ -4,14 +4,12 @@ using System.Reflection;
 using Acr.UserDialogs;
 using ZendeRia.Logger;
 using ZendeRia.Models;
-using ZendeRia.Models.Classes.MockData;
 using ZendeRia.Resources;
 using ZendeRia.Services;
 using ZendeRia.Utilities.Extensions;
 using ZendeRia.ViewModels.Dialogs;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Pages;
-using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using System;
 using ZendeRia.Resources;
 using ZendeRia.ViewModels.Dialogs;
 using Rg.Plugins.Popup.Pages;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Dialogs

@@ -1,5 +1,4 @@
 using ZendeRia.Logger;
-using ZendeRia.Models.Classes.MockData;
 using ZendeRia.Models.Videos;
 using ZendeRia.Resources;
 using ZendeRia.Services;
@@ -10,7 +9,6 @@ using Rg.Plugins.Popup.Pages;
 using System;
 using System.Linq;
 using System.Reflection;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Dialogs

@@ -1,6 +1,5 @@
 using ZendeRia.Models.CourseDetails;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Dialogs
 {

@@ -1,8 +1,4 @@
-using System;
-using System.CodeDom.Compiler;
-using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 using ZendeRia.Converters;
 using ZendeRia.Custom_Controls;

@@ -1,6 +1,4 @@
-using ZendeRia.ViewModels.Dialogs;
 using Rg.Plugins.Popup.Pages;
-using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

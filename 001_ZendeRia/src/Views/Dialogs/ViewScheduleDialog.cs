@@ -1,6 +1,5 @@
 using System;
 using Rg.Plugins.Popup.Pages;
-using Xamarin.Forms;
 
 namespace ZendeRia.Views.Dialogs
 {

@@ -1,6 +1,4 @@
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Pages
 {

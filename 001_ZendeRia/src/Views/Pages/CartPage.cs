@@ -1,7 +1,6 @@
 using ZendeRia.Converters;
 using ZendeRia.Custom_Controls;
 using ZendeRia.Resources;
-using ZendeRia.ViewModels.Pages;
 using Xamarin.Forms;
 
 namespace ZendeRia.Views.Pages

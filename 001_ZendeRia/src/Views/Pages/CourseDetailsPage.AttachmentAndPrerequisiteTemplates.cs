@@ -1,16 +1,5 @@
-using FFImageLoading.Forms;
-using ZendeRia.CustomControls;
 using ZendeRia.Models.CourseDetails;
-using ZendeRia.Resources;
-using Prism.Commands;
-using Prism.Navigation;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Pages
 {

@@ -1,11 +1,5 @@
 using Xamarin.Forms;
-using ZendeRia.ViewModels.Pages;
-using Xamarin.Forms.Xaml;
-using Plugin.InputKit.Shared.Controls;
-using Xamarin.CommunityToolkit.UI.Views;
 using ZendeRia.Resources;
-using ZendeRia.Custom_Controls;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace ZendeRia.Views.Pages
 {

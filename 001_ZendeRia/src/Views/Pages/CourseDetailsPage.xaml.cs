@@ -1,8 +1,5 @@
 using Prism.Navigation;
 using Xamarin.Forms;
-using ZendeRia.ViewModels.Pages;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Pages

@@ -1,10 +1,6 @@
-#pragma warning disable CS0105 //Ignore duplicate Using
-
 using ZendeRia.Models.MyCourses;
 using ZendeRia.Resources;
-using ZendeRia.Utilities;
 using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,4 @@
-using ZendeRia.ViewModels.Pages;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Pages
 {

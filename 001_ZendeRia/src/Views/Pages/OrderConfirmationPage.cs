@@ -1,10 +1,4 @@
 namespace ZendeRia.Views.Pages {
-    using Acr.UserDialogs;
-    using ZendeRia.Models;
-    using ZendeRia.Models.OrderConfirmation;
-    using ZendeRia.Resources;
-    using Prism.Navigation;
-    using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
