@@ -17,17 +17,17 @@ namespace ZendeRia.Views.Pages
                     Thickness = 1
                 };
 
-                PancakeView mainStack = new PancakeView
+                PancakeView itemCard = new PancakeView
                 {
                     BackgroundColor = (Color)FindResource("WhiteColor"),
                     CornerRadius = 4,
                     Border = border,
                     Padding = 10
                 };
-                mainStack.SetValue(ShadowEffect.ColorProperty, Color.FromHex("#2D2D2D12"));
-                mainStack.SetValue(ShadowEffect.OpacityProperty, 1d);
-                mainStack.SetValue(ShadowEffect.OffsetYProperty, 3d);
-                mainStack.SetValue(ShadowEffect.RadiusProperty, 6d);
+                itemCard.SetValue(ShadowEffect.ColorProperty, Color.FromHex("#2D2D2D12"));
+                itemCard.SetValue(ShadowEffect.OpacityProperty, 1d);
+                itemCard.SetValue(ShadowEffect.OffsetYProperty, 3d);
+                itemCard.SetValue(ShadowEffect.RadiusProperty, 6d);
 
                 Label courseNameLabel = new Label
                 {
@@ -343,7 +343,7 @@ namespace ZendeRia.Views.Pages
                     }
                 };
 
-                StackLayout lineStackLayout = new StackLayout
+                StackLayout datesLayout = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
                     Children =
@@ -353,7 +353,7 @@ namespace ZendeRia.Views.Pages
                     }
                 };
 
-                mainStack.Content = new StackLayout
+                itemCard.Content = new StackLayout
                 {
                     Orientation = StackOrientation.Vertical,
                     Children =
@@ -364,11 +364,11 @@ namespace ZendeRia.Views.Pages
                         learnerGrid,
                         quantityGrid,
                         separatorBoxView,
-                        lineStackLayout
+                        datesLayout
                     }
                 };
 
-                return mainStack;
+                return itemCard;
             }));
         }
     }
