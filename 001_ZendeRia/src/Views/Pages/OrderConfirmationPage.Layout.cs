@@ -65,10 +65,10 @@ namespace ZendeRia.Views.Pages
             my_courses_label.VerticalTextAlignment = TextAlignment.Center;
             my_courses_label.Text = AppResource.Go_to_MyCourses;
             my_courses_label.Style = (Style)Resource("UnderLineTextStyle");
-            TapGestureRecognizer tap_guester = new TapGestureRecognizer();
-            tap_guester.NumberOfTapsRequired = 1;
-            tap_guester.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("NavigateToMyCoursesCommand"));
-            my_courses_label.GestureRecognizers.Add(tap_guester);
+            TapGestureRecognizer my_courses_tap = new TapGestureRecognizer();
+            my_courses_tap.NumberOfTapsRequired = 1;
+            my_courses_tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("NavigateToMyCoursesCommand"));
+            my_courses_label.GestureRecognizers.Add(my_courses_tap);
             header_grid.Children.Add(my_courses_label);
             content_stack_layout.Children.Add(header_grid);
 
@@ -112,14 +112,14 @@ namespace ZendeRia.Views.Pages
             order_summary_label.TextColor = (Color)Resource("BlackColor");
             content_stack_layout.Children.Add(order_summary_label);
 
-            StackLayout orderDetailListView_stack_layout = new StackLayout();
-            orderDetailListView_stack_layout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("OrderItems.OrderDetails"));
-            orderDetailListView_stack_layout.Orientation = StackOrientation.Vertical;
+            StackLayout order_details_stack_layout = new StackLayout();
+            order_details_stack_layout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("OrderItems.OrderDetails"));
+            order_details_stack_layout.Orientation = StackOrientation.Vertical;
             DataTemplate order_detail_template = new DataTemplate();
             OrderDetailTemplate order_detail_template_loader = new OrderDetailTemplate();
             order_detail_template_loader.parentValues = new object[] {
                         order_detail_template,
-                        orderDetailListView_stack_layout,
+                        order_details_stack_layout,
                         content_stack_layout,
                         content_frame,
                         scroll_view,
@@ -128,8 +128,8 @@ namespace ZendeRia.Views.Pages
                         this};
             order_detail_template_loader.root = this;
             ((Xamarin.Forms.Internals.IDataTemplate)order_detail_template).LoadTemplate = order_detail_template_loader.LoadDataTemplate;
-            BindableLayout.SetItemTemplate(orderDetailListView_stack_layout, order_detail_template);
-            content_stack_layout.Children.Add(orderDetailListView_stack_layout);
+            BindableLayout.SetItemTemplate(order_details_stack_layout, order_detail_template);
+            content_stack_layout.Children.Add(order_details_stack_layout);
 
             Frame summary_frame = new Frame();
             summary_frame.Style = (Style)Resource("FrameStyle");
