@@ -45,7 +45,7 @@ namespace ZendeRia.Views.Dialogs
                     WidthRequest = 17d,
                     VerticalOptions = LayoutOptions.Center
                 };
-                backButton.Clicked += ImageButton_Clicked;
+                backButton.Clicked += PreviousMonthButton_Clicked;
                 grid.Children.Add(backButton);
 
                 var headerLabel = new Label();
@@ -75,7 +75,7 @@ namespace ZendeRia.Views.Dialogs
                     VerticalOptions = LayoutOptions.Center
                 };
                 Grid.SetColumn(forwardButton, 2);
-                forwardButton.Clicked += ImageButton_Clicked_1;
+                forwardButton.Clicked += NextMonthButton_Clicked;
                 grid.Children.Add(forwardButton);
 
                 frame.Content = grid;

@@ -10,7 +10,7 @@ namespace ZendeRia.Views.Dialogs
             InitializeComponent();
         }
 
-        private void ImageButton_Clicked(object sender, EventArgs e)
+        private void PreviousMonthButton_Clicked(object sender, EventArgs e)
         {
             if (calendarPopup.PrevLayoutUnitCommand.CanExecute(null))
             {
@@ -18,7 +18,7 @@ namespace ZendeRia.Views.Dialogs
             }
         }
 
-        private void ImageButton_Clicked_1(object sender, EventArgs e)
+        private void NextMonthButton_Clicked(object sender, EventArgs e)
         {
             if (calendarPopup.NextLayoutUnitCommand.CanExecute(null))
             {
