@@ -151,14 +151,14 @@ namespace ZendeRia.Views.Dialogs
 
         private bool validateIsAnyFiltersSelected()
         {
-            var categoryExpander = CategoryExpander.OriginalItemsource.Any(x => x.IsChecked == true);
-            var businnessExpander = BusinnessSegmentExpander.OriginalItemsource.Any(x => x.IsChecked == true);
-            var productExpander = ProductTypeExpander.OriginalItemsource.Any(x => x.IsChecked == true);
-            var jobRole = JobTypeExpander.OriginalItemsource.Any(x => x.IsChecked == true);
+            var anyCategoryChecked = CategoryExpander.OriginalItemsource.Any(x => x.IsChecked == true);
+            var anyBusinessSegmentChecked = BusinnessSegmentExpander.OriginalItemsource.Any(x => x.IsChecked == true);
+            var anyProductTypeChecked = ProductTypeExpander.OriginalItemsource.Any(x => x.IsChecked == true);
+            var anyJobRoleChecked = JobTypeExpander.OriginalItemsource.Any(x => x.IsChecked == true);
             var viewModel = BindingContext as VideosFilterDialogViewModel;
-            var searchTexts = !string.IsNullOrEmpty(viewModel?.ProductModelSearchText) || !string.IsNullOrEmpty(viewModel?.ErrorCodeSearchText);
+            var anySearchText = !string.IsNullOrEmpty(viewModel?.ProductModelSearchText) || !string.IsNullOrEmpty(viewModel?.ErrorCodeSearchText);
 
-            if (categoryExpander || businnessExpander || productExpander || jobRole || searchTexts)
+            if (anyCategoryChecked || anyBusinessSegmentChecked || anyProductTypeChecked || anyJobRoleChecked || anySearchText)
             {
                 return true;
             }
