@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using ZendeRia.CustomControls;
 using ZendeRia.Resources;
@@ -458,12 +457,6 @@ namespace ZendeRia.Views.Pages
 
                 // Expanded content
                 var contentTemplate = new DataTemplate();
-                var templateParents = new object[parentValues.Length + 4];
-                Array.Copy(parentValues, 0, templateParents, 4, parentValues.Length);
-                templateParents[0] = contentTemplate;
-                templateParents[1] = courseExpander;
-                templateParents[2] = outerFrame;
-                templateParents[3] = rootLayout;
                 ((Xamarin.Forms.Internals.IDataTemplate)contentTemplate).LoadTemplate = ((MyCoursesPage)root).CreateCourseDetailsView;
                 courseExpander.ContentTemplate = contentTemplate;
 

@@ -1,7 +1,6 @@
 using ZendeRia.Custom_Controls;
 using ZendeRia.Resources;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZendeRia.Views.Pages
 {
