@@ -399,9 +399,9 @@ namespace ZendeRia.ViewModels.Dialogs
                 { 
                     try
                     {
-                        var strDate = DateTime.Parse(StartDate, CultureInfo.InvariantCulture.DateTimeFormat);
+                        var parsedStartDate = DateTime.Parse(StartDate, CultureInfo.InvariantCulture.DateTimeFormat);
                         isStartDateSelected = true;
-                        courseDto.StartDate = strDate;
+                        courseDto.StartDate = parsedStartDate;
                     }
                     catch (Exception ex)
                     {
@@ -414,9 +414,9 @@ namespace ZendeRia.ViewModels.Dialogs
                 { 
                     try
                     {
-                        var strEndDate = DateTime.Parse(EndDate, CultureInfo.InvariantCulture.DateTimeFormat);
+                        var parsedEndDate = DateTime.Parse(EndDate, CultureInfo.InvariantCulture.DateTimeFormat);
                         isEndDateSelected = true;
-                        courseDto.EndDate = strEndDate;
+                        courseDto.EndDate = parsedEndDate;
                     }
                     catch (Exception ex)
                     {

@@ -904,9 +904,9 @@ namespace ZendeRia.ViewModels.Pages
                 else
                 {
                     var myCoursesFiltered = MyCoursesBackup?.Where(x => !x.IsCancelledSession).ToList();
-                    foreach (var filteredMyCourses in myCoursesFiltered)
+                    foreach (var myCourse in myCoursesFiltered)
                     {
-                        MyCoursesList.Add(filteredMyCourses);
+                        MyCoursesList.Add(myCourse);
                     }
                     IsMyCoursesFilterApplied = false;
                 }

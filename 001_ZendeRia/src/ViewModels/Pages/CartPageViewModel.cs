@@ -151,10 +151,10 @@ namespace ZendeRia.ViewModels.Pages
                 {
                     if (response.Result.ShoppingCartModel.Count > 0)
                     {
-                        foreach (var i in response.Result.ShoppingCartModel)
+                        foreach (var cartItem in response.Result.ShoppingCartModel)
                         {
-                            TotalTax = TotalTax + i.Tax + i.Qst + i.Gst + i.Hst + i.Pst;
-                            cartItems.Add(i);
+                            TotalTax = TotalTax + cartItem.Tax + cartItem.Qst + cartItem.Gst + cartItem.Hst + cartItem.Pst;
+                            cartItems.Add(cartItem);
                         }
                         GrandTotal = SubTotal + TotalTax;
                         IsCartEmpty = false;

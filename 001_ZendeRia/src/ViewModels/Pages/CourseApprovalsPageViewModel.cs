@@ -430,12 +430,12 @@ namespace ZendeRia.ViewModels.Pages
                     jobTypeList.Clear();
                     if (response.Result.JobTypes != null)
                     {
-                        foreach (var jobtypeItem in response.Result.JobTypes)
+                        foreach (var jobType in response.Result.JobTypes)
                         {
                             var jobTypeItem = new JobTypes
                             {
-                                Id = jobtypeItem.Id.ToString(),
-                                Name = jobtypeItem.Name
+                                Id = jobType.Id.ToString(),
+                                Name = jobType.Name
                             };
                             jobTypeList.Add(jobTypeItem);
                         }

@@ -160,8 +160,8 @@ namespace ZendeRia.ViewModels.Pages
                 PageDialog.Instance.ShowLoading();
 
 
-                var resulst = await restService.UpdateVideoHistory(VideoHistoryDto);
-                if (resulst.Status)
+                var result = await restService.UpdateVideoHistory(VideoHistoryDto);
+                if (result.Status)
                     await GetAllVideos();
 
             }
