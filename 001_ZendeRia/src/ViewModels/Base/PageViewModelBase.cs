@@ -131,9 +131,9 @@ namespace ZendeRia.ViewModels.Base
         }
 
         private DelegateCommand<object> openCalendarCommand;
-        public DelegateCommand<object> OpenCalendarCommand => openCalendarCommand ??= new DelegateCommand<object>((CalendarType) =>
+        public DelegateCommand<object> OpenCalendarCommand => openCalendarCommand ??= new DelegateCommand<object>((calendarType) =>
         {
-            ExecuteOpenCalendarCommand(CalendarType);
+            ExecuteOpenCalendarCommand(calendarType);
         });
 
         private async void ExecuteOpenCalendarCommand(object calendarType)

@@ -18,7 +18,7 @@ namespace ZendeRia.ViewModels.Dialogs
     public class CalendarDialogViewModel : PageViewModelBase
     {
         private DateTime selectedDate = DateTime.Now;
-        private string CalendarType;
+        private string calendarType;
         public DateTime SelectedDate
         {
             get { return selectedDate; }
@@ -41,7 +41,7 @@ namespace ZendeRia.ViewModels.Dialogs
                 var parameters = new NavigationParameters
                     {
                         { "SelcetedDate", date },
-                        { "CalendarType", CalendarType }
+                        { "CalendarType", calendarType }
                     };
                 await navigationService.GoBackAsync(parameters);
             }
@@ -58,7 +58,7 @@ namespace ZendeRia.ViewModels.Dialogs
             {
                 if (parameters.Any())
                 {
-                    CalendarType = parameters.GetValue<string>("CalendarType");
+                    calendarType = parameters.GetValue<string>("CalendarType");
                 }
             }
             catch (Exception ex)

@@ -25,7 +25,7 @@ namespace ZendeRia.ViewModels.Dialogs
         bool isFilterVisible;
 
         public DelegateCommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand(async () => await ExecuteCancelCommand()));
-        public DelegateCommand<MyCourseFilterModel> MyCoursesFilterTappedCommand => myCoursesFilterTappedCommand ?? (myCoursesFilterTappedCommand = new DelegateCommand<MyCourseFilterModel>(async (MyCourseFilterModel) => await ExecuteMyCoursesFilterTappedCommand(MyCourseFilterModel)));
+        public DelegateCommand<MyCourseFilterModel> MyCoursesFilterTappedCommand => myCoursesFilterTappedCommand ?? (myCoursesFilterTappedCommand = new DelegateCommand<MyCourseFilterModel>(async (myCourseFilterModel) => await ExecuteMyCoursesFilterTappedCommand(myCourseFilterModel)));
 
         public ObservableCollection<MyCourseFilterModel> CourseType
         {

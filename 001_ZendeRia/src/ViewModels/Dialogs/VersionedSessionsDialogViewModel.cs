@@ -23,7 +23,7 @@ namespace ZendeRia.ViewModels.Dialogs
 
         public ObservableCollection<Course> VersionedCourses { get => versionedCourses; set => SetProperty(ref versionedCourses, value); }
 
-        public DelegateCommand<Course> GoToDetailsScreen => goToDetailsScreen ?? (goToDetailsScreen = new DelegateCommand<Course>(async (Course) => await ExecuteGoToDetailsScreen(Course)));
+        public DelegateCommand<Course> GoToDetailsScreen => goToDetailsScreen ?? (goToDetailsScreen = new DelegateCommand<Course>(async (course) => await ExecuteGoToDetailsScreen(course)));
 
         public VersionedSessionsDialogViewModel(IRestService restService, INavigationService navigationService, IAuthService authService, IPageDialogService pageDialogService) : base(restService, navigationService, authService, pageDialogService)
         {

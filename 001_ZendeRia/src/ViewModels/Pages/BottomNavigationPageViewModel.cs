@@ -267,9 +267,9 @@ namespace ZendeRia.ViewModels.Pages
         #region Commands            
         private DelegateCommand<Course> cardCommand;
         public DelegateCommand<Course> CardCommand =>
-            cardCommand ?? (cardCommand = new DelegateCommand<Course>(async (Course) =>
+            cardCommand ?? (cardCommand = new DelegateCommand<Course>(async (course) =>
             {
-                await ExecuteCardCommand(Course);
+                await ExecuteCardCommand(course);
             }));
 
         private DelegateCommand filterCommand;
@@ -288,36 +288,36 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<MyCourseModel> viewScheduleCommand;
         public DelegateCommand<MyCourseModel> ViewScheduleCommand =>
-            viewScheduleCommand ?? (viewScheduleCommand = new DelegateCommand<MyCourseModel>((MyCourseModel) =>
+            viewScheduleCommand ?? (viewScheduleCommand = new DelegateCommand<MyCourseModel>((myCourseModel) =>
             {
-                ExecuteViewScheduleCommand(MyCourseModel);
+                ExecuteViewScheduleCommand(myCourseModel);
             }));
 
         private DelegateCommand<MyCourseModel> launchCourseCommand;
         public DelegateCommand<MyCourseModel> LaunchCourseCommand =>
-            launchCourseCommand ?? (launchCourseCommand = new DelegateCommand<MyCourseModel>(async (MyCourseModel) =>
+            launchCourseCommand ?? (launchCourseCommand = new DelegateCommand<MyCourseModel>(async (myCourseModel) =>
             {
-                var LaunchCourseModel = new LaunchCourseModel()
+                var launchCourseModel = new LaunchCourseModel()
                 {
-                    BrightSpaceUrl = MyCourseModel.BrightSpaceLaunchCourseUrl,
-                    MeetingUrl = MyCourseModel.MeetingUrl,
-                    SessionType = MyCourseModel.SessionType
+                    BrightSpaceUrl = myCourseModel.BrightSpaceLaunchCourseUrl,
+                    MeetingUrl = myCourseModel.MeetingUrl,
+                    SessionType = myCourseModel.SessionType
                 };
-                if (!MyCourseModel.IsEnrolledInD2L)
+                if (!myCourseModel.IsEnrolledInD2L)
                 {
-                    CheckRetryCount(MyCourseModel.RetryCount);
+                    CheckRetryCount(myCourseModel.RetryCount);
                 }
                 else
                 {
-                    await IsVirtualSession(LaunchCourseModel);
+                    await IsVirtualSession(launchCourseModel);
                 }
             }));
 
         private DelegateCommand<MyCourseModel> viewMeetingURLCommand;
         public DelegateCommand<MyCourseModel> ViewMeetingURLCommand =>
-            viewMeetingURLCommand ?? (viewMeetingURLCommand = new DelegateCommand<MyCourseModel>(async (MyCourseModel) =>
+            viewMeetingURLCommand ?? (viewMeetingURLCommand = new DelegateCommand<MyCourseModel>(async (myCourseModel) =>
             {
-                await ExecuteViewMeetingURLCommand(MyCourseModel);
+                await ExecuteViewMeetingURLCommand(myCourseModel);
             }));
 
         private DelegateCommand myCourseFilterCommand;
@@ -336,9 +336,9 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<MyCourseModel> myCoursesExpanderTappedCommand;
         public DelegateCommand<MyCourseModel> MyCoursesExpanderTappedCommand =>
-            myCoursesExpanderTappedCommand ?? (myCoursesExpanderTappedCommand = new DelegateCommand<MyCourseModel>((MyCourseModel) =>
+            myCoursesExpanderTappedCommand ?? (myCoursesExpanderTappedCommand = new DelegateCommand<MyCourseModel>((myCourseModel) =>
             {
-                ExecuteMyCoursesExpanderTappedCommand(MyCourseModel);
+                ExecuteMyCoursesExpanderTappedCommand(myCourseModel);
             }));
 
         private DelegateCommand<string> filterMyCoursesPage;
@@ -430,9 +430,9 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<MyCourseModel> enrollInstructorCommand;
         public DelegateCommand<MyCourseModel> EnrollInstructorCommand =>
-            enrollInstructorCommand ?? (enrollInstructorCommand = new DelegateCommand<MyCourseModel>(async (MyCourseModel) =>
+            enrollInstructorCommand ?? (enrollInstructorCommand = new DelegateCommand<MyCourseModel>(async (myCourseModel) =>
             {
-                await ExceuteEnrollInstructorCommand(MyCourseModel);
+                await ExceuteEnrollInstructorCommand(myCourseModel);
             }));
 
         private DelegateCommand openAwardsCommand;
@@ -465,9 +465,9 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<MyCourseModel> virtualCourseCommand;
         public DelegateCommand<MyCourseModel> VirtualCourseCommand =>
-            virtualCourseCommand ?? (virtualCourseCommand = new DelegateCommand<MyCourseModel>(async (MyCourseModel) =>
+            virtualCourseCommand ?? (virtualCourseCommand = new DelegateCommand<MyCourseModel>(async (myCourseModel) =>
             {
-                await ExecuteVirtualCourseCommand(MyCourseModel);
+                await ExecuteVirtualCourseCommand(myCourseModel);
             }));
         #endregion
 

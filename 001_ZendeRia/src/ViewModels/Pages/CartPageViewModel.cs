@@ -116,7 +116,7 @@ namespace ZendeRia.ViewModels.Pages
         public DelegateCommand ContinueShoppingCommand => continueShoppingCommand ?? (continueShoppingCommand = new DelegateCommand(async () => await ExecuteContinueShoppingCommand()));
         public DelegateCommand TermsCommand => termsCommand ?? (termsCommand = new DelegateCommand(async () => await ExecuteTermsandConditionsCommand()));
         public DelegateCommand CheckoutCommand => checkoutCommand ?? (checkoutCommand = new DelegateCommand(async () => await ExecuteCheckoutCommand()));
-        public DelegateCommand<ShoppingCartModel> DeleteCartItemCommand => deleteCartItemCommand ?? (deleteCartItemCommand = new DelegateCommand<ShoppingCartModel>(async (ShoppingCartModel) => await ExecuteDeleteCartItemCommand(ShoppingCartModel)));
+        public DelegateCommand<ShoppingCartModel> DeleteCartItemCommand => deleteCartItemCommand ?? (deleteCartItemCommand = new DelegateCommand<ShoppingCartModel>(async (shoppingCartModel) => await ExecuteDeleteCartItemCommand(shoppingCartModel)));
         public DelegateCommand GoBackCommand => goBackCommand ?? (goBackCommand = new DelegateCommand(() => ExecuteGoBackCommand()));
 
         #endregion Commands declaration

@@ -141,12 +141,12 @@ namespace ZendeRia.ViewModels.Pages
         {
             ExecuteStatusCheckBoxCheckedCommand();
         }));
-        public DelegateCommand<MyCourseApprovalsRequest> ViewScheduleCommand => viewScheduleCommand ?? (viewScheduleCommand = new DelegateCommand<MyCourseApprovalsRequest>(async (MyCourseApprovalsRequest) => { await ExecuteViewScheduleCommand(MyCourseApprovalsRequest); }));
-        public DelegateCommand<CourseApprovalsApproverRequest> ApproveCommand => approveCommand ?? (approveCommand = new DelegateCommand<CourseApprovalsApproverRequest>(async (CourseApprovalsApproverRequest) => { await ExecuteApproveCommand(CourseApprovalsApproverRequest); }));
-        public DelegateCommand<CourseApprovalsApproverRequest> ApproverViewScheduleCommand => approverViewScheduleCommand ?? (approverViewScheduleCommand = new DelegateCommand<CourseApprovalsApproverRequest>(async (CourseApprovalsApproverRequest) => { await ExecuteApproverViewScheduleCommand(CourseApprovalsApproverRequest); }));
+        public DelegateCommand<MyCourseApprovalsRequest> ViewScheduleCommand => viewScheduleCommand ?? (viewScheduleCommand = new DelegateCommand<MyCourseApprovalsRequest>(async (myCourseApprovalsRequest) => { await ExecuteViewScheduleCommand(myCourseApprovalsRequest); }));
+        public DelegateCommand<CourseApprovalsApproverRequest> ApproveCommand => approveCommand ?? (approveCommand = new DelegateCommand<CourseApprovalsApproverRequest>(async (courseApprovalsApproverRequest) => { await ExecuteApproveCommand(courseApprovalsApproverRequest); }));
+        public DelegateCommand<CourseApprovalsApproverRequest> ApproverViewScheduleCommand => approverViewScheduleCommand ?? (approverViewScheduleCommand = new DelegateCommand<CourseApprovalsApproverRequest>(async (courseApprovalsApproverRequest) => { await ExecuteApproverViewScheduleCommand(courseApprovalsApproverRequest); }));
         public DelegateCommand<Filter> ToggleFiltersCommand => toggleFiltersCommand ?? (toggleFiltersCommand = new DelegateCommand<Filter>((selectedFilter) => { ExecuteToggleFilterCommand(selectedFilter); }));
         public DelegateCommand<CourseApprovalsApproverRequest> RejectCommand => rejectCommand ?? (rejectCommand = new DelegateCommand<CourseApprovalsApproverRequest>(ExecuteRejectCommand));
-        public DelegateCommand<MyCourseApprovalsRequest> ShowCourseApproversNamesCommand => showCourseApproversNamesCommand ?? (showCourseApproversNamesCommand = new DelegateCommand<MyCourseApprovalsRequest>(async (MyCourseApprovalsRequest) => { await ExecuteShowCourseApproversNamesCommand(MyCourseApprovalsRequest); }));
+        public DelegateCommand<MyCourseApprovalsRequest> ShowCourseApproversNamesCommand => showCourseApproversNamesCommand ?? (showCourseApproversNamesCommand = new DelegateCommand<MyCourseApprovalsRequest>(async (myCourseApprovalsRequest) => { await ExecuteShowCourseApproversNamesCommand(myCourseApprovalsRequest); }));
         #endregion
         public CourseApprovalsPageViewModel(IRestService restService, INavigationService navigationService, IAuthService authService, IPageDialogService pageDialogService) : base(restService, navigationService, authService, pageDialogService)
         { }

@@ -71,7 +71,7 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<SessionsModel> sessionButtonClickedCommand;
         public DelegateCommand<SessionsModel> SessionButtonClickedCommand =>
-            sessionButtonClickedCommand ?? (sessionButtonClickedCommand = new DelegateCommand<SessionsModel>(async SessionsModel => await ExecuteSessionButtonClickedCommand(SessionsModel)));
+            sessionButtonClickedCommand ?? (sessionButtonClickedCommand = new DelegateCommand<SessionsModel>(async sessionsModel => await ExecuteSessionButtonClickedCommand(sessionsModel)));
 
         private DelegateCommand<object> attachmentCommand;
         public DelegateCommand<object> AttachmentCommand =>
@@ -79,7 +79,7 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<SessionsModel> courseDetailsExpanderTappedCommand;
         public DelegateCommand<SessionsModel> CourseDetailsExpanderTappedCommand =>
-            courseDetailsExpanderTappedCommand ?? (courseDetailsExpanderTappedCommand = new DelegateCommand<SessionsModel>(SessionsModel => ExecuteCourseDetailsExpanderTappedCommand(SessionsModel)));
+            courseDetailsExpanderTappedCommand ?? (courseDetailsExpanderTappedCommand = new DelegateCommand<SessionsModel>(sessionsModel => ExecuteCourseDetailsExpanderTappedCommand(sessionsModel)));
 
         private void ExecuteCourseDetailsExpanderTappedCommand(SessionsModel sessionsModel)
         {
@@ -89,18 +89,18 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<SessionsModel> launchCourseCommand;
         public DelegateCommand<SessionsModel> LaunchCourseCommand =>
-            launchCourseCommand ?? (launchCourseCommand = new DelegateCommand<SessionsModel>(async SessionsModel =>
+            launchCourseCommand ?? (launchCourseCommand = new DelegateCommand<SessionsModel>(async sessionsModel =>
             {
                 var item = new LaunchCourseModel
                 {
-                    BrightSpaceUrl = SessionsModel.BrightSpaceLaunchCourseUrl,
-                    MeetingUrl = SessionsModel.MeetingUrl,
-                    SessionType = SessionsModel.SessionType,
-                    CourseCreatedUserType = SessionsModel.CourseCreatedUserType
+                    BrightSpaceUrl = sessionsModel.BrightSpaceLaunchCourseUrl,
+                    MeetingUrl = sessionsModel.MeetingUrl,
+                    SessionType = sessionsModel.SessionType,
+                    CourseCreatedUserType = sessionsModel.CourseCreatedUserType
                 };
 
-                if (!SessionsModel.IsEnrolledInD2L)
-                    CheckRetryCount(SessionsModel.RetryCount);
+                if (!sessionsModel.IsEnrolledInD2L)
+                    CheckRetryCount(sessionsModel.RetryCount);
                 else
                     await IsVirtualSession(item);
             }));
@@ -111,7 +111,7 @@ namespace ZendeRia.ViewModels.Pages
 
         private DelegateCommand<SessionsModel> distributorLaunchCourseCommand;
         public DelegateCommand<SessionsModel> DistributorLaunchCourseCommand =>
-            distributorLaunchCourseCommand ?? (distributorLaunchCourseCommand = new DelegateCommand<SessionsModel>(async SessionsModel => await ExecuteDistributorLaunchCourseCommand(SessionsModel)));
+            distributorLaunchCourseCommand ?? (distributorLaunchCourseCommand = new DelegateCommand<SessionsModel>(async sessionsModel => await ExecuteDistributorLaunchCourseCommand(sessionsModel)));
 
         #endregion
 

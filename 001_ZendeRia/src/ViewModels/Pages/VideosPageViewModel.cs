@@ -145,7 +145,7 @@ namespace ZendeRia.ViewModels.Pages
         {
             try
             {
-                VideoHistoryDto VideoHistoryDto = new VideoHistoryDto()
+                VideoHistoryDto videoHistoryDto = new VideoHistoryDto()
                 {
                     Email = AppConfig.UserProfile.Email,
                     FirstName = AppConfig.UserProfile?.FirstName,
@@ -160,7 +160,7 @@ namespace ZendeRia.ViewModels.Pages
                 PageDialog.Instance.ShowLoading();
 
 
-                var result = await restService.UpdateVideoHistory(VideoHistoryDto);
+                var result = await restService.UpdateVideoHistory(videoHistoryDto);
                 if (result.Status)
                     await GetAllVideos();
 
