@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Prism;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Essentials;

@@ -8,9 +8,6 @@ using ZendeRia.ViewModels.Base;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 
 namespace ZendeRia.ViewModels.Dialogs

@@ -17,9 +17,6 @@ using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 namespace ZendeRia.ViewModels.Dialogs
 {

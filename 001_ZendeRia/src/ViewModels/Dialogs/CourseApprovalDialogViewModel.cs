@@ -5,7 +5,6 @@ namespace ZendeRia.ViewModels.Dialogs
     using System.Threading.Tasks;
     using Acr.UserDialogs;
     using ZendeRia.Logger;
-    using ZendeRia.Models.CourseApprovals;
     using ZendeRia.Models.CourseDetails;
     using ZendeRia.Resources;
     using ZendeRia.Services.Interfaces;

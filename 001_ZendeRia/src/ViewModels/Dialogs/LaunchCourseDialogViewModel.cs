@@ -2,8 +2,6 @@ namespace ZendeRia.ViewModels.Dialogs
 {
     using System;
     using System.Threading.Tasks;
-    using Acr.UserDialogs;
-    using ZendeRia.Logger;
     using ZendeRia.Models.Courses;
     using ZendeRia.Resources;
     using ZendeRia.Services.Interfaces;

@@ -3,9 +3,7 @@ using ZendeRia.ViewModels.Base;
 using ZendeRia.Views.Pages;
 using Prism.Commands;
 using Prism.Navigation;
-using Prism.Plugin.Popups.Services;
 using Prism.Services;
-using System;
 using System.Linq;
 using Xamarin.Forms;
 

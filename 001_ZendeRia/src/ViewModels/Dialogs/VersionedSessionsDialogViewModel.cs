@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
 
 namespace ZendeRia.ViewModels.Dialogs
 {

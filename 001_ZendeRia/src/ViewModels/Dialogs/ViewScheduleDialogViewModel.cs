@@ -7,7 +7,6 @@ using ZendeRia.Resources;
 using ZendeRia.Services.Interfaces;
 using ZendeRia.ViewModels.Base;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using Prism.Services;
 using System;

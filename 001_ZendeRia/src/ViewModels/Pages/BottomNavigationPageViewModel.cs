@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using ZendeRia.Logger;
 using ZendeRia.Models;
-using ZendeRia.Models.Base;
 using ZendeRia.Models.Classes.MockData;
 using ZendeRia.Models.Courses;
 using ZendeRia.Models.MyCourses;
@@ -20,9 +19,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
 
 namespace ZendeRia.ViewModels.Pages
 {

@@ -7,7 +7,6 @@ namespace ZendeRia.ViewModels.Pages
     using System.Threading.Tasks;
     using Acr.UserDialogs;
     using ZendeRia.Logger;
-    using ZendeRia.Models.Base;
     using ZendeRia.Models.Payment;
     using ZendeRia.Models.ShoppingCart;
     using ZendeRia.Resources;
@@ -15,14 +14,11 @@ namespace ZendeRia.ViewModels.Pages
     using ZendeRia.Utilities;
     using ZendeRia.Utilities.Extensions;
     using ZendeRia.ViewModels.Base;
-    using Microsoft.AppCenter.Analytics;
-    using Microsoft.AppCenter.Crashes;
     using Prism.AppModel;
     using Prism.Commands;
     using Prism.Navigation;
     using Prism.Services;
     using Xamarin.Essentials;
-    using Xamarin.Forms;
 
     public class CartPageViewModel : PageViewModelBase, IPageLifecycleAware
     {

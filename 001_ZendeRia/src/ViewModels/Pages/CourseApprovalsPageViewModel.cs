@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using ZendeRia.Logger;
-using ZendeRia.Models.Base;
 using ZendeRia.Models.Classes.MockData;
 using ZendeRia.Models.CourseApprovals;
 using ZendeRia.Models.Payment;
@@ -14,7 +13,6 @@ using ZendeRia.Views.Dialogs;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -22,7 +20,6 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
 using Xamarin.Forms.Internals;
 
 namespace ZendeRia.ViewModels.Pages

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using ZendeRia.Logger;
-using ZendeRia.Models;
 using ZendeRia.Models.Base;
 using ZendeRia.Models.Courses;
 using ZendeRia.Models.Classes.MockData;
@@ -23,7 +22,6 @@ using Xamarin.Essentials;
 using ZendeRia.Models.CourseApprovals;
 using ZendeRia.Utilities.Extensions;
 using ZendeRia.Models.ShoppingCart;
-using Microsoft.AppCenter.Analytics;
 
 namespace ZendeRia.ViewModels.Pages
 {

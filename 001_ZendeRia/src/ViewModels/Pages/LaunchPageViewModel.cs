@@ -9,10 +9,8 @@ using ZendeRia.Resources;
 using ZendeRia.Services.Interfaces;
 using ZendeRia.Utilities;
 using Prism.Services;
-using Acr.UserDialogs;
 using ZendeRia.Logger;
 using System.Linq;
-using ZendeRia.Services;
 
 namespace ZendeRia.ViewModels.Pages
 {

@@ -1,4 +1,3 @@
-using ZendeRia.Logger;
 using ZendeRia.Resources;
 using ZendeRia.Services.Interfaces;
 using ZendeRia.Utilities;

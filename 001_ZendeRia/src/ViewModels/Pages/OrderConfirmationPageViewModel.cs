@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
@@ -8,11 +7,8 @@ using System.Threading.Tasks;
 using ZendeRia.Models.OrderConfirmation;
 using ZendeRia.Resources;
 using ZendeRia.Services.Interfaces;
-using ZendeRia.Utilities;
 using ZendeRia.ViewModels.Base;
 using ZendeRia.Logger;
-using ZendeRia.Utilities.Extensions;
-using ZendeRia.Services;
 using PageDialog = Acr.UserDialogs.UserDialogs;
 
 namespace ZendeRia.ViewModels.Pages
