@@ -266,21 +266,21 @@ namespace ZendeRia.ViewModels.Pages
 
         private bool CheckIsDigitalSession()
         {
-            IsFreeOfCharge = false;
-            if (cartItems.Where(x => x.Session.Type == SessionType.Digital).ToList().Count == cartItems.Count)
-            {
-                IsFreeOfCharge = true;
-            }
-            return IsFreeOfCharge;
-        }
-        private bool CheckIsFreeOfCharge()
-        {
             IsDigitalSession = false;
-            if (CartItems.Where(x => x.UnitPrice == decimal.Zero).ToList().Count == cartItems.Count)
+            if (cartItems.Where(x => x.Session.Type == SessionType.Digital).ToList().Count == cartItems.Count)
             {
                 IsDigitalSession = true;
             }
             return IsDigitalSession;
+        }
+        private bool CheckIsFreeOfCharge()
+        {
+            IsFreeOfCharge = false;
+            if (CartItems.Where(x => x.UnitPrice == decimal.Zero).ToList().Count == cartItems.Count)
+            {
+                IsFreeOfCharge = true;
+            }
+            return IsFreeOfCharge;
         }
 
         private async Task NavigateToPaymentInfoDialog(bool IsDigitalSession)
